@@ -105,7 +105,7 @@ namespace Infragistics.Win.UltraWinTree
 				this.InsertNodeInternal( 0, itemToInsert );
 				return;
 			}
-			else if (this.CompareItemTo(itemToInsert, comparer, this.Count - 1) > 0 )
+			else if (this.CompareItemTo(itemToInsert, comparer, this.Count - 1) >= 0 )
 			{
 				// belongs at the end
 				this.AddNodeInternal( itemToInsert );
@@ -171,8 +171,8 @@ namespace Infragistics.Win.UltraWinTree
 				i = (high - low) / 2;
 				middle = low + i;
 
-				// If low and high meet with no spot found, the loop ends without inserting the
-				// item.
+				// An item equal to the last one was added at the end above, so low and high do not
+				// meet before a spot is found.
 				if ( low == high )
 				{
 					// we've hit a snag in the add
@@ -1286,6 +1286,24 @@ namespace Infragistics.Win.UltraWinTree
 		bool System.Collections.IList.Contains( object value )
 		{
 			return base.Contains( value );
+		}
+
+		/// <summary>
+		/// Replaces this collection's nodes with the source's nodes themselves, taken out of the
+		/// source and bound, with their descendants and keys, to this collection's tree.
+		/// </summary>
+		internal void steal_nodes( TreeNodesCollection source )
+		{
+			UltraTreeNode[] stolen = new UltraTreeNode[ source.Count ];
+			source.CopyTo( stolen, 0 );
+			source.Clear();
+			this.Clear();
+
+			for ( int i = 0; i < stolen.Length; i++ )
+			{
+				stolen[i].InternalSetLocation( this.control, this.parentNode );
+				this.Add( stolen[i] );
+			}
 		}
 
 	}

@@ -116,6 +116,8 @@ namespace Infragistics.Win.UltraWinTree
 			this.ultraTree1.Size = new System.Drawing.Size(472, 160);
 			this.ultraTree1.TabIndex = 1;
 			this.ultraTree1.AfterActivate += new Infragistics.Win.UltraWinTree.AfterNodeChangedEventHandler(this.ultraTree1_AfterActivate);
+			this.ultraTree1.AfterCollapse += new Infragistics.Win.UltraWinTree.AfterNodeChangedEventHandler(this.ultraTree1_AfterCollapse);
+			this.ultraTree1.AfterLabelEdit += new Infragistics.Win.UltraWinTree.AfterNodeChangedEventHandler(this.ultraTree1_AfterLabelEdit);
 			this.Controls.Add(this.ultraTree1);
 			// 
 			// label2
@@ -434,7 +436,7 @@ namespace Infragistics.Win.UltraWinTree
 		private void ultraTree1_AfterLabelEdit(object sender, NodeEventArgs e)
 		{
 			if(!m_ignoreTextUpdate)
-				this.textBox1.Text = ((UltraTreeNode)sender).Text;
+				this.textBox1.Text = e.TreeNode.Text;
 		}
 
 		private void textBox1_Leave(object sender, EventArgs e)

@@ -1,0 +1,5 @@
+using System;
+using System.Runtime.CompilerServices;
+
+[assembly: CLSCompliant( true )]
+[assembly: InternalsVisibleTo( "UltraWinTree.Tests" )]
