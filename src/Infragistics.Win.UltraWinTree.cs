@@ -389,10 +389,10 @@ namespace Infragistics.Win.UltraWinTree
 				this.control = this.ParentNode.Control;
 
 			UltraTreeNode node = this.CoerceNode(value);
-			int i = AddNodeInternal( node ); 
-			// Parent is assigned after AddNodeInternal, so SetNodeLevel inside the add still sees
-			// the node's previous Parent.
+			// Parent is assigned before AddNodeInternal, so SetNodeLevel inside the add sees the
+			// node's new Parent.
 			if( null != node ) node.Parent = this.parentNode;
+			int i = AddNodeInternal( node ); 
 			return i;
 		}
 

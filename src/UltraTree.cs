@@ -885,7 +885,8 @@ namespace Infragistics.Win.UltraWinTree
 		}
 
 		/// <summary>
-		/// The first node in view.
+		/// The first node in view; the first visible node until one is set. Each layout moves it to
+		/// where the rows really start.
 		/// </summary>
 		[ Browsable( false ) ]
 		[ DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden ) ]
@@ -893,8 +894,10 @@ namespace Infragistics.Win.UltraWinTree
 		{
 			get
 			{
-				ArrayList visibleNodes = this.visibleNodesManager.VisibleNodes;
-				return visibleNodes.Count > 0 ? (UltraTreeNode)visibleNodes[ this.TopIndex ] : null;
+				if ( null != this.topNode )
+					return this.topNode;
+
+				return this.nodes.GetNextVisibleNode( 0 );
 			}
 			set
 			{
@@ -1188,8 +1191,14 @@ namespace Infragistics.Win.UltraWinTree
 
 		void IScrollbarHost.InitializeScrollbars()
 		{
+			ArrayList visibleNodes = this.visibleNodesManager.VisibleNodes;
+			int topIndex = this.TopIndex;
+
+			if ( visibleNodes.Count > 0 )
+				this.topNode = (UltraTreeNode)visibleNodes[ topIndex ];
+
 			this.scrollbarControl.Initialize();
-			this.scrollbarControl.VerticalScroll.Value = this.TopIndex;
+			this.scrollbarControl.VerticalScroll.Value = topIndex;
 		}
 
 		/// <summary>

@@ -1,0 +1,98 @@
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Windows.Forms;
+using Infragistics.Win;
+using Infragistics.Win.UltraWinTree;
+using Xunit;
+
+namespace UltraWinTree.Tests
+{
+	public class SerializationTests
+	{
+		static T RoundTrip<T>( T value )
+		{
+			var formatter = new BinaryFormatter();
+			using ( var stream = new MemoryStream() )
+			{
+				formatter.Serialize( stream, value );
+				stream.Position = 0;
+				return (T)formatter.Deserialize( stream );
+			}
+		}
+
+		static string Texts( TreeNodesCollection nodes )
+		{
+			string texts = "";
+			foreach ( UltraTreeNode node in nodes )
+				texts += ( texts.Length > 0 ? "," : "" ) + node.Text;
+			return texts;
+		}
+
+		[Fact]
+		public void ANodeWithTwoLevelsOfChildrenIsRestoredIntoANewTree()
+		{
+			TestTree tree = new TestTree();
+			UltraTreeNode fruit = tree.Nodes.Add( "fruit", "Fruit" );
+			fruit.Nodes.Override.Sort = SortType.Ascending;
+			fruit.Nodes.Add( "pear", "Pear" );
+			fruit.Nodes.Add( "apple", "Apple" ).Nodes.Add( "cox", "Cox" );
+			fruit.Expanded = true;
+			fruit.Tag = "tagged";
+			fruit.Override.NodeAppearance.BackColor = System.Drawing.Color.Red;
+			fruit.Nodes["pear"].CheckedState = CheckState.Checked;
+
+			UltraTreeNode restored = RoundTrip( fruit );
+			TestTree other = new TestTree();
+			other.Nodes.AddRange( new[] { restored } );
+
+			Assert.Equal( "Apple,Pear", Texts( restored.Nodes ) );
+			Assert.Same( restored.Nodes["apple"].Nodes["cox"], other.Nodes["fruit"].Nodes["apple"].Nodes["cox"] );
+			Assert.Equal( 2, restored.Nodes["apple"].Nodes["cox"].Level );
+			Assert.Same( other, restored.Nodes["apple"].Nodes["cox"].Control );
+			Assert.True( restored.Expanded );
+			Assert.Equal( "tagged", restored.Tag );
+			Assert.Equal( System.Drawing.Color.Red, restored.Override.NodeAppearance.BackColor );
+			Assert.Equal( CheckState.Checked, restored.Nodes["pear"].CheckedState );
+			Assert.Throws<System.ArgumentException>( () => other.Nodes.Add( "cox", "Cox" ) );
+
+			// The restored collection's Override still re-sorts it.
+			restored.Nodes.Override.Sort = SortType.Descending;
+			Assert.Equal( "Pear,Apple", Texts( restored.Nodes ) );
+		}
+
+		[Fact]
+		public void ANodesCollectionKeepsItsOverrideAndTag()
+		{
+			TestTree tree = new TestTree();
+			tree.Nodes.Add( "a", "A" );
+			tree.Nodes.Add( "b", "B" );
+			tree.Nodes.Tag = 42;
+			tree.Nodes.Override.Sort = SortType.Descending;
+
+			TreeNodesCollection restored = RoundTrip( tree.Nodes );
+
+			Assert.Equal( "B,A", Texts( restored ) );
+			Assert.Equal( 42, restored.Tag );
+			Assert.Equal( SortType.Descending, restored.Override.Sort );
+		}
+
+		[Fact]
+		public void LevelOverridesAreRestoredAndBoundToATree()
+		{
+			TestTree tree = new TestTree();
+			tree.NodeLevelOverrides[0].Sort = SortType.Ascending;
+			tree.NodeLevelOverrides[1].NodeStyle = NodeStyle.CheckBox;
+			tree.NodeLevelOverrides[1].SelectedNodeAppearance.ForeColor = System.Drawing.Color.Green;
+
+			NodeLevelOverridesCollection restored = RoundTrip( tree.NodeLevelOverrides );
+			TestTree other = new TestTree();
+			restored.Initialize( other );
+
+			Assert.Equal( 2, restored.Count );
+			Assert.Equal( SortType.Ascending, restored[0].Sort );
+			Assert.Equal( NodeStyle.CheckBox, restored[1].NodeStyle );
+			Assert.Equal( System.Drawing.Color.Green, restored[1].SelectedNodeAppearance.ForeColor );
+			Assert.Same( other, restored[1].Control );
+		}
+	}
+}

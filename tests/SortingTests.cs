@@ -1,0 +1,135 @@
+using System.Collections;
+using System.Threading;
+using System.Windows.Forms;
+using Infragistics.Win;
+using Infragistics.Win.UltraWinTree;
+using Xunit;
+
+namespace UltraWinTree.Tests
+{
+	public class SortingTests
+	{
+		class ByLength : IComparer
+		{
+			public int Compare( object x, object y ) => ( (UltraTreeNode)x ).Text.Length - ( (UltraTreeNode)y ).Text.Length;
+		}
+
+		static string Texts( TreeNodesCollection nodes )
+		{
+			string texts = "";
+			foreach ( UltraTreeNode node in nodes )
+				texts += ( texts.Length > 0 ? "," : "" ) + node.Text;
+			return texts;
+		}
+
+		[Fact]
+		public void AddPutsNodesInOrderAndChangingTheSettingResorts()
+		{
+			TestTree tree = new TestTree();
+			UltraTreeNode root = tree.Nodes.Add( "r", "Root" );
+			root.Nodes.Override.Sort = SortType.Ascending;
+			foreach ( string text in new[] { "pear", "apple", "quince", "fig" } )
+				root.Nodes.Add( text, text );
+			Assert.Equal( "apple,fig,pear,quince", Texts( root.Nodes ) );
+
+			tree.TopNode = root.Nodes[2];
+			root.Nodes.Override.Sort = SortType.Descending;
+			Assert.Equal( "quince,pear,fig,apple", Texts( root.Nodes ) );
+			Assert.Same( root, tree.TopNode );
+
+			root.Nodes.Override.SortComparer = new ByLength();
+			root.Nodes.Override.Sort = SortType.Ascending;
+			root.Nodes.Add( "kiwis", "kiwis" );
+			Assert.Equal( "fig,pear,kiwis,apple,quince", Texts( root.Nodes ) );
+		}
+
+		[Fact]
+		public void LevelAndTreeSortSettingsSortTheirCollections()
+		{
+			TestTree tree = new TestTree();
+			foreach ( string text in new[] { "b", "c", "a" } )
+				tree.Nodes.Add( text, text ).Nodes.AddRange( new[] { new UltraTreeNode( text + "2", "2" ), new UltraTreeNode( text + "1", "1" ) } );
+
+			tree.Override.Sort = SortType.Ascending;
+			Assert.Equal( "a,b,c", Texts( tree.Nodes ) );
+			Assert.Equal( "1,2", Texts( tree.Nodes["b"].Nodes ) );
+
+			tree.NodeLevelOverrides[1].Sort = SortType.Descending;
+			Assert.Equal( "a,b,c", Texts( tree.Nodes ) );
+			Assert.Equal( "2,1", Texts( tree.Nodes["c"].Nodes ) );
+
+			tree.NodeLevelOverrides[0].Sort = SortType.Descending;
+			tree.Nodes.Add( "d", "d" );
+			Assert.Equal( "d,c,b,a", Texts( tree.Nodes ) );
+		}
+
+		[Theory]
+		[InlineData( "a" )]
+		[InlineData( "c" )]
+		[InlineData( "e" )]
+		public void AnEqualNodeIsInsertedAtTheStartMiddleOrEnd( string equal )
+		{
+			TestTree tree = new TestTree();
+			tree.Override.Sort = SortType.Ascending;
+			foreach ( string text in new[] { "a", "b", "c", "d", "e" } )
+				tree.Nodes.Add( text, text );
+
+			Thread adding = new Thread( () => tree.Nodes.Add( "x", equal ) );
+			adding.Start();
+			Assert.True( adding.Join( 5000 ), "the sorted insert did not return" );
+
+			Assert.Equal( 6, tree.Nodes.Count );
+			Assert.Equal( "a,b,c,d,e".Replace( equal, equal + "," + equal ), Texts( tree.Nodes ) );
+		}
+
+		[Fact]
+		public void SettingsResolveFromNodeToCollectionToLevelToTree()
+		{
+			TestTree tree = new TestTree();
+			UltraTreeNode child = tree.Nodes.Add( "r", "Root" ).Nodes.Add( "c", "Child" );
+
+			Assert.Equal( SelectType.Single, child.SelectionTypeResolved );
+			tree.Override.SelectionType = SelectType.None;
+			Assert.Equal( SelectType.None, child.SelectionTypeResolved );
+			tree.NodeLevelOverrides[1].SelectionType = SelectType.Extended;
+			Assert.Equal( SelectType.Extended, child.SelectionTypeResolved );
+			Assert.Equal( SelectType.None, tree.Nodes[0].SelectionTypeResolved );
+			child.ParentNodesCollection.Override.NodeStyle = NodeStyle.OptionButton;
+			child.ParentNodesCollection.Override.SelectionType = SelectType.ExtendedAutoDrag;
+			Assert.Equal( SelectType.ExtendedAutoDrag, child.SelectionTypeResolved );
+			child.Override.SelectionType = SelectType.SingleAutoDrag;
+			Assert.Equal( SelectType.SingleAutoDrag, child.SelectionTypeResolved );
+			Assert.True( child.IsStyleOptionButton );
+			child.Override.NodeStyle = NodeStyle.CheckBoxTriState;
+			Assert.True( child.IsStyleCheckBox && child.IsTriStateCheckBox );
+		}
+
+		[Fact]
+		public void LevelOverridesAreCreatedOnReadAndKeptInOrder()
+		{
+			TestTree tree = new TestTree();
+			NodeLevelOverridesCollection levels = tree.NodeLevelOverrides;
+			Assert.False( levels.ShouldSerialize() );
+
+			Override third = levels[2];
+			Assert.Equal( 3, levels.Count );
+			Assert.False( tree.HasNodeLevelOverride( 3 ) );
+			third.Sort = SortType.Ascending;
+			Assert.True( levels.ShouldSerialize() );
+
+			Override added = new Override( null );
+			levels.Add( added );
+			Assert.Same( tree, added.Control );
+			Override inserted = new Override( tree );
+			levels.Insert( 0, inserted );
+			Assert.Equal( 1, levels.IndexOf( levels[1] ) );
+			Assert.Equal( 4, levels.IndexOf( added ) );
+
+			levels.Remove( inserted );
+			levels.RemoveAt( 0 );
+			Assert.Same( third, levels[1] );
+			levels.Clear();
+			Assert.Empty( levels );
+		}
+	}
+}
