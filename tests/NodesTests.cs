@@ -9,14 +9,6 @@ namespace UltraWinTree.Tests
 {
 	public class NodesTests
 	{
-		static string Texts( TreeNodesCollection nodes )
-		{
-			var texts = new ArrayList();
-			foreach ( UltraTreeNode node in nodes )
-				texts.Add( node.Text );
-			return string.Join( ",", (string[])texts.ToArray( typeof( string ) ) );
-		}
-
 		[Fact]
 		public void BuildsATreeInCodeReadBackByIndexKeyAndLevel()
 		{
@@ -28,7 +20,7 @@ namespace UltraWinTree.Tests
 			tree.Nodes.AddRange( new UltraTreeNode[] { new UltraTreeNode( "nuts", "Nuts" ) } );
 			UltraTreeNode unnamed = tree.Nodes.Add();
 
-			Assert.Equal( "Vegetables,Fruit,Nuts,Node0", Texts( tree.Nodes ) );
+			Assert.Equal( "Vegetables,Fruit,Nuts,Node0", TestTree.Texts( tree.Nodes ) );
 			Assert.Same( apple, tree.Nodes["fruit"].Nodes["apple"] );
 			Assert.Equal( 2, apple.Nodes["cox"].Level );
 			Assert.Same( fruit, apple.Parent );
@@ -37,7 +29,7 @@ namespace UltraWinTree.Tests
 
 			tree.Nodes.RemoveAt( 3 );
 			tree.Nodes.Remove( fruit );
-			Assert.Equal( "Vegetables,Nuts", Texts( tree.Nodes ) );
+			Assert.Equal( "Vegetables,Nuts", TestTree.Texts( tree.Nodes ) );
 			Assert.False( tree.Nodes.Contains( fruit ) );
 		}
 

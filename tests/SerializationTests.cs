@@ -20,14 +20,6 @@ namespace UltraWinTree.Tests
 			}
 		}
 
-		static string Texts( TreeNodesCollection nodes )
-		{
-			string texts = "";
-			foreach ( UltraTreeNode node in nodes )
-				texts += ( texts.Length > 0 ? "," : "" ) + node.Text;
-			return texts;
-		}
-
 		[Fact]
 		public void ANodeWithTwoLevelsOfChildrenIsRestoredIntoANewTree()
 		{
@@ -45,7 +37,7 @@ namespace UltraWinTree.Tests
 			TestTree other = new TestTree();
 			other.Nodes.AddRange( new[] { restored } );
 
-			Assert.Equal( "Apple,Pear", Texts( restored.Nodes ) );
+			Assert.Equal( "Apple,Pear", TestTree.Texts( restored.Nodes ) );
 			Assert.Same( restored.Nodes["apple"].Nodes["cox"], other.Nodes["fruit"].Nodes["apple"].Nodes["cox"] );
 			Assert.Equal( 2, restored.Nodes["apple"].Nodes["cox"].Level );
 			Assert.Same( other, restored.Nodes["apple"].Nodes["cox"].Control );
@@ -57,7 +49,7 @@ namespace UltraWinTree.Tests
 
 			// The restored collection's Override still re-sorts it.
 			restored.Nodes.Override.Sort = SortType.Descending;
-			Assert.Equal( "Pear,Apple", Texts( restored.Nodes ) );
+			Assert.Equal( "Pear,Apple", TestTree.Texts( restored.Nodes ) );
 		}
 
 		[Fact]
@@ -71,7 +63,7 @@ namespace UltraWinTree.Tests
 
 			TreeNodesCollection restored = RoundTrip( tree.Nodes );
 
-			Assert.Equal( "B,A", Texts( restored ) );
+			Assert.Equal( "B,A", TestTree.Texts( restored ) );
 			Assert.Equal( 42, restored.Tag );
 			Assert.Equal( SortType.Descending, restored.Override.Sort );
 		}

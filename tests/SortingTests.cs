@@ -14,14 +14,6 @@ namespace UltraWinTree.Tests
 			public int Compare( object x, object y ) => ( (UltraTreeNode)x ).Text.Length - ( (UltraTreeNode)y ).Text.Length;
 		}
 
-		static string Texts( TreeNodesCollection nodes )
-		{
-			string texts = "";
-			foreach ( UltraTreeNode node in nodes )
-				texts += ( texts.Length > 0 ? "," : "" ) + node.Text;
-			return texts;
-		}
-
 		[Fact]
 		public void AddPutsNodesInOrderAndChangingTheSettingResorts()
 		{
@@ -30,17 +22,17 @@ namespace UltraWinTree.Tests
 			root.Nodes.Override.Sort = SortType.Ascending;
 			foreach ( string text in new[] { "pear", "apple", "quince", "fig" } )
 				root.Nodes.Add( text, text );
-			Assert.Equal( "apple,fig,pear,quince", Texts( root.Nodes ) );
+			Assert.Equal( "apple,fig,pear,quince", TestTree.Texts( root.Nodes ) );
 
 			tree.TopNode = root.Nodes[2];
 			root.Nodes.Override.Sort = SortType.Descending;
-			Assert.Equal( "quince,pear,fig,apple", Texts( root.Nodes ) );
+			Assert.Equal( "quince,pear,fig,apple", TestTree.Texts( root.Nodes ) );
 			Assert.Same( root, tree.TopNode );
 
 			root.Nodes.Override.SortComparer = new ByLength();
 			root.Nodes.Override.Sort = SortType.Ascending;
 			root.Nodes.Add( "kiwis", "kiwis" );
-			Assert.Equal( "fig,pear,kiwis,apple,quince", Texts( root.Nodes ) );
+			Assert.Equal( "fig,pear,kiwis,apple,quince", TestTree.Texts( root.Nodes ) );
 		}
 
 		[Fact]
@@ -51,16 +43,16 @@ namespace UltraWinTree.Tests
 				tree.Nodes.Add( text, text ).Nodes.AddRange( new[] { new UltraTreeNode( text + "2", "2" ), new UltraTreeNode( text + "1", "1" ) } );
 
 			tree.Override.Sort = SortType.Ascending;
-			Assert.Equal( "a,b,c", Texts( tree.Nodes ) );
-			Assert.Equal( "1,2", Texts( tree.Nodes["b"].Nodes ) );
+			Assert.Equal( "a,b,c", TestTree.Texts( tree.Nodes ) );
+			Assert.Equal( "1,2", TestTree.Texts( tree.Nodes["b"].Nodes ) );
 
 			tree.NodeLevelOverrides[1].Sort = SortType.Descending;
-			Assert.Equal( "a,b,c", Texts( tree.Nodes ) );
-			Assert.Equal( "2,1", Texts( tree.Nodes["c"].Nodes ) );
+			Assert.Equal( "a,b,c", TestTree.Texts( tree.Nodes ) );
+			Assert.Equal( "2,1", TestTree.Texts( tree.Nodes["c"].Nodes ) );
 
 			tree.NodeLevelOverrides[0].Sort = SortType.Descending;
 			tree.Nodes.Add( "d", "d" );
-			Assert.Equal( "d,c,b,a", Texts( tree.Nodes ) );
+			Assert.Equal( "d,c,b,a", TestTree.Texts( tree.Nodes ) );
 		}
 
 		[Theory]
@@ -79,7 +71,7 @@ namespace UltraWinTree.Tests
 			Assert.True( adding.Join( 5000 ), "the sorted insert did not return" );
 
 			Assert.Equal( 6, tree.Nodes.Count );
-			Assert.Equal( "a,b,c,d,e".Replace( equal, equal + "," + equal ), Texts( tree.Nodes ) );
+			Assert.Equal( "a,b,c,d,e".Replace( equal, equal + "," + equal ), TestTree.Texts( tree.Nodes ) );
 		}
 
 		[Fact]

@@ -77,6 +77,15 @@ namespace UltraWinTree.Tests
 			return new Point( rect.X + rect.Width / 2, rect.Y + rect.Height / 2 );
 		}
 
+		/// <summary>The texts of the nodes, comma separated.</summary>
+		public static string Texts( TreeNodesCollection nodes )
+		{
+			string texts = "";
+			foreach ( UltraTreeNode node in nodes )
+				texts += ( texts.Length > 0 ? "," : "" ) + node.Text;
+			return texts;
+		}
+
 		public Point TextOf( UltraTreeNode node )
 		{
 			return this.CenterOf( node, typeof( NodeTextUIElement ) );
