@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Threading;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinTree;
 using Xunit;
