@@ -473,10 +473,13 @@ namespace Infragistics.Win.UltraWinTree
 		}
 
 		/// <summary>
-		/// Lets go of the active, top and selected nodes that are no longer in the tree.
+		/// Lets go of the active, top, selected and edited nodes that are no longer in the tree.
 		/// </summary>
 		private void ValidateNodeReferences()
 		{
+			if ( null != this.editNode && !this.IsInTree( this.editNode ) )
+				this.TerminateEditing( this.editNode, false );
+
 			if ( null != this.activeNode && !this.IsInTree( this.activeNode ) )
 				this.activeNode = null;
 
@@ -966,7 +969,7 @@ namespace Infragistics.Win.UltraWinTree
 
 		/// <summary>
 		/// Selects or deselects a node, keeping the other selected nodes where the node's SelectType
-		/// is Extended, and makes it the active node when activate is true.
+		/// is Extended or the node is deselected, and makes it the active node when activate is true.
 		/// </summary>
 		public void SetSelected( UltraTreeNode node, bool selected, bool activate )
 		{
@@ -983,7 +986,7 @@ namespace Infragistics.Win.UltraWinTree
 
 			foreach ( UltraTreeNode selectedNode in this.selectedNodes )
 			{
-				if ( extended && selectedNode != node )
+				if ( ( extended || !selected ) && selectedNode != node )
 					newSelection.Add( selectedNode );
 			}
 
@@ -1275,14 +1278,20 @@ namespace Infragistics.Win.UltraWinTree
 		#region Mouse
 
 		/// <summary>
-		/// Remembers the pressed node, to tell a click from a drag.
+		/// Remembers the pressed node, to tell a click from a drag. Only the left button's release
+		/// acts on a delayed press, so another button's press cancels it.
 		/// </summary>
 		protected override void OnMouseDown( MouseEventArgs e )
 		{
 			this.editTimer.Stop();
 			base.OnMouseDown( e );
 
-			this.mouseDownNode = MouseButtons.Left == e.Button ? this.GetNodeFromPoint( e.Location ) : null;
+			UltraTreeNode node = this.GetNodeFromPoint( e.Location );
+
+			if ( null != node && MouseButtons.Left != e.Button )
+				node.OKToStartTimer = false;
+
+			this.mouseDownNode = MouseButtons.Left == e.Button ? node : null;
 			this.mouseDownPoint = e.Location;
 			this.dragStarted = false;
 		}
