@@ -986,23 +986,20 @@ namespace Infragistics.Win.UltraWinTree
 			get{ 
 				return this.checkedOptionButtonIndex; 
 			}
-			// Setting a new index unchecks the previous node and checks the new one. Value must be
-			// a valid index; setting it to -1 from another index throws in the indexer.
+			// Setting an index unchecks the other option button nodes and checks the new one. The
+			// stored index is not trusted, as unchecking in code, inserting, removing or sorting
+			// leaves it stale. Value must be a valid index.
 			set{
-				if ( value != this.checkedOptionButtonIndex )
+				for ( int i = 0; i < this.Count; i++ )
 				{
-					if ( this.checkedOptionButtonIndex != -1 )
-					{
-						this[ this.checkedOptionButtonIndex].OptionButtonCheckState = CheckState.Unchecked;
-						
-						this[this.checkedOptionButtonIndex].InternalSetCheckState(  CheckState.Unchecked );
-					}
-
-					this.checkedOptionButtonIndex = value;
-					this[ this.checkedOptionButtonIndex ].OptionButtonCheckState = CheckState.Checked;
-					
-					this[this.checkedOptionButtonIndex].InternalSetCheckState(  CheckState.Checked );
+					if ( i != value && this[i].IsStyleOptionButton )
+						this[i].InternalSetCheckState( CheckState.Unchecked );
 				}
+
+				this.checkedOptionButtonIndex = value;
+				this[ this.checkedOptionButtonIndex ].OptionButtonCheckState = CheckState.Checked;
+				
+				this[this.checkedOptionButtonIndex].InternalSetCheckState(  CheckState.Checked );
 			}
 		}
 
