@@ -58,7 +58,6 @@ namespace Infragistics.Win.UltraWinTree
 		private Size rightImagesSize = new Size( 16, 16 );
 		private int verticalPositionVersion = 0;
 		private bool verticalScrollShown = false;
-		private bool horizontalScrollShown = false;
 		private int nextNodeIndex = 0;
 
 		#endregion Private Vars
@@ -910,14 +909,21 @@ namespace Infragistics.Win.UltraWinTree
 		}
 
 		/// <summary>
-		/// The visible index of the top node, kept so that the last page is full.
+		/// The visible index of the top node, or of its nearest visible ancestor, kept so that the
+		/// last page is full.
 		/// </summary>
 		internal int TopIndex
 		{
 			get
 			{
 				ArrayList visibleNodes = this.visibleNodesManager.VisibleNodes;
-				int index = null == this.topNode ? 0 : Math.Max( 0, visibleNodes.IndexOf( this.topNode ) );
+				UltraTreeNode top = this.topNode;
+
+				// A top node hidden by a collapsed ancestor gives way to that ancestor.
+				while ( null != top && !visibleNodes.Contains( top ) )
+					top = top.Parent;
+
+				int index = null == top ? 0 : visibleNodes.IndexOf( top );
 
 				return Math.Min( index, Math.Max( 0, visibleNodes.Count - this.NodesPerPage ) );
 			}
@@ -1094,7 +1100,7 @@ namespace Infragistics.Win.UltraWinTree
 			{
 				int height = this.uiElement.RectInsideBorders.Height;
 
-				if ( this.horizontalScrollShown )
+				if ( ( (IScrollbarHost)this ).IsScrollbarVisible( ScrollBarType.horizontal ) )
 					height -= SystemInformation.HorizontalScrollBarHeight;
 
 				return Math.Max( 1, height / this.ItemHeight );
@@ -1146,8 +1152,6 @@ namespace Infragistics.Win.UltraWinTree
 		{
 			if ( ScrollBarType.vertical == type )
 				this.verticalScrollShown = visible;
-			else
-				this.horizontalScrollShown = visible;
 
 			if ( visible )
 				( (IScrollbarHost)this ).InitializeScrollbars();
@@ -1252,7 +1256,7 @@ namespace Infragistics.Win.UltraWinTree
 
 			int width = this.uiElement.RectInsideBorders.Width;
 
-			if ( this.verticalScrollShown )
+			if ( ( (IScrollbarHost)this ).IsScrollbarVisible( ScrollBarType.vertical ) )
 				width -= SystemInformation.VerticalScrollBarWidth;
 
 			return Math.Max( 1, width );

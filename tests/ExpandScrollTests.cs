@@ -138,6 +138,11 @@ namespace UltraWinTree.Tests
 			Assert.Same( tree.VisibleNodesManager.VisibleNodes[23 - page], tree.TopNode );
 			tree.Nodes[3].BringIntoView();
 			Assert.Same( tree.Nodes[3], tree.TopNode );
+
+			// A top node hidden by collapsing its parent gives way to the parent.
+			tree.TopNode = deep;
+			deep.Parent.Expanded = false;
+			Assert.Equal( tree.Nodes[20].Nodes["x"].VisibleIndex, tree.TopIndex );
 		}
 	}
 }
