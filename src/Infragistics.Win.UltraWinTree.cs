@@ -1430,6 +1430,13 @@ namespace Infragistics.Win.UltraWinTree
 				}
 			}
 
+			// In full-row select mode the check box and the selectable area move right with the indent box.
+			if ( null != node.Control && node.Control.IsInFullRowSelectMode && node.Level > 1 )
+			{
+				nodeRect.X += node.Control.Indent * (node.Level - 1);
+				nodeRect.Width -= node.Control.Indent * (node.Level - 1);
+			}
+
 			if( node.IsStyleCheckBox || node.IsStyleOptionButton )
 			{
 				Rectangle checkBoxRect;

@@ -152,7 +152,6 @@ namespace Infragistics.Win.UltraWinTree
 				Rectangle imageRect = rcAvail;
 				imageRect.Width = imageSize.Width;
 				imageRect.Height = imageSize.Height;
-				rcAvail.X += imageRect.Width + 3;
 
 				AppearanceData appData = new AppearanceData();
 				AppearancePropFlags flags = AppearancePropFlags.ImageHAlign | AppearancePropFlags.ImageVAlign;
@@ -171,6 +170,9 @@ namespace Infragistics.Win.UltraWinTree
 				this.ChildElements.Add(imageElement);
 			}
 
+			// The left images start after the image space, reserved whether or not there is an image.
+			if (imageSize.Width > 0)
+				rcAvail.X += imageSize.Width + 3;
 
          
 			// Left Images
@@ -212,16 +214,6 @@ namespace Infragistics.Win.UltraWinTree
 				rcAvail.X += ( imageRect.Width + imagePadding ) * node.LeftImages.Count;
 				contentsRect.X = rcAvail.X;
 			}
-
-			// In full row select mode the text is pushed right by Indent times (Level - 1). For
-			// example, an indent of 20 at level 3 adds 40.
-			if ( node.Control != null && node.Control.IsInFullRowSelectMode )
-				if (node.Level > 1)
-				{
-					int levelDifference = node.Control.Indent * (node.Level - 1);
-
-					contentsRect.Offset(levelDifference, 0);
-				}
 
 			// Label  
 			if (rcAvail.IntersectsWith(this.Parent.Rect))

@@ -61,8 +61,10 @@ namespace Infragistics.Win.UltraWinTree
 
 				element.SetNode( node );
 
+				// A row spans the area in full-row select mode, else it ends where the node's text or images end.
 				int x = left + tree.GetNodeIndentOffset( node );
-				element.Rect = new Rectangle( x, y, Math.Max( 0, area.Right - x ), itemHeight );
+				int right = tree.IsInFullRowSelectMode ? area.Right : left + tree.GetNodeWidth( node );
+				element.Rect = new Rectangle( x, y, Math.Max( 0, right - x ), itemHeight );
 				this.ChildElements.Add( element );
 
 				y += itemHeight;
@@ -125,6 +127,13 @@ namespace Infragistics.Win.UltraWinTree
 			int top = null == node.Parent && 0 == node.Index ? middle : rect.Top;
 			int bottom = null != node.GetSibling( NodePosition.Next ) ? rect.Bottom : middle;
 
+			// The line stops above the expansion indicator and goes on below it, so as not to cross it.
+			if ( node.HasExpansionIndicator )
+			{
+				this.AddConnector( elements, new Rectangle( rect.X, top, rect.Width, this.IndicatorRect.Top - top ) );
+				top = this.IndicatorRect.Bottom;
+			}
+
 			this.AddConnector( elements, new Rectangle( rect.X, top, rect.Width, bottom - top ) );
 
 			int x = rect.X;
@@ -143,6 +152,9 @@ namespace Infragistics.Win.UltraWinTree
 
 		private void AddConnector( UIElementsCollection elements, Rectangle rect )
 		{
+			if ( rect.Height <= 0 )
+				return;
+
 			NodeConnectorUIElement connector = (NodeConnectorUIElement)UIElement.ExtractExistingElement( elements, typeof( NodeConnectorUIElement ), true );
 
 			if ( null == connector )
@@ -156,6 +168,13 @@ namespace Infragistics.Win.UltraWinTree
 		/// The indent column takes no back color.
 		/// </summary>
 		protected override void DrawBackColor( ref UIElementDrawParams drawParams )
+		{
+		}
+
+		/// <summary>
+		/// The indent column takes no background image.
+		/// </summary>
+		protected override void DrawImageBackground( ref UIElementDrawParams drawParams )
 		{
 		}
 

@@ -906,7 +906,8 @@ namespace Infragistics.Win.UltraWinTree
 
 		/// <summary>
 		/// Resolves the node's appearance for its state: selected, hot tracking, active and expanded
-		/// appearances first, then the node appearance, each along the Override chain, then the tree's.
+		/// appearances first, then the selection and hot tracking colors, then the node appearance,
+		/// each along the Override chain, then the tree's.
 		/// </summary>
 		public void ResolveAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps )
 		{
@@ -927,8 +928,6 @@ namespace Infragistics.Win.UltraWinTree
 			if ( this.expanded )
 				MergeAppearances( chain, PropertyIds.ExpandedNodeAppearance, ref appearance, ref requestedProps );
 
-			MergeAppearances( chain, PropertyIds.NodeAppearance, ref appearance, ref requestedProps );
-
 			if ( selected )
 			{
 				if ( 0 != ( requestedProps & AppearancePropFlags.BackColor ) )
@@ -946,6 +945,8 @@ namespace Infragistics.Win.UltraWinTree
 
 				requestedProps &= ~AppearancePropFlags.ForeColor;
 			}
+
+			MergeAppearances( chain, PropertyIds.NodeAppearance, ref appearance, ref requestedProps );
 
 			if ( null != tree )
 				tree.InitAppearanceHelper( ref appearance, ref requestedProps );

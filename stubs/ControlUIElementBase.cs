@@ -424,6 +424,11 @@ namespace Infragistics.Win
 			get { return false; }
 		}
 
+		/// <summary>Images draw no background image.</summary>
+		protected internal override void DrawImageBackground( ref UIElementDrawParams drawParams )
+		{
+		}
+
 		/// <summary>Draws the image.</summary>
 		protected internal override void DrawForeground( ref UIElementDrawParams drawParams )
 		{
