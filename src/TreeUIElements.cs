@@ -23,6 +23,13 @@ namespace Infragistics.Win.UltraWinTree
 		}
 
 		/// <summary>
+		/// The tree's element has drawn the background already.
+		/// </summary>
+		protected override void DrawImageBackground( ref UIElementDrawParams drawParams )
+		{
+		}
+
+		/// <summary>
 		/// Nodes scrolled past the edges are cut off.
 		/// </summary>
 		protected override bool ClipChildren

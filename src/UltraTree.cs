@@ -472,7 +472,8 @@ namespace Infragistics.Win.UltraWinTree
 		}
 
 		/// <summary>
-		/// Lets go of the active, top, selected and edited nodes that are no longer in the tree.
+		/// Lets go of the active, top, hot tracking, selected and edited nodes that are no longer in
+		/// the tree.
 		/// </summary>
 		private void ValidateNodeReferences()
 		{
@@ -484,6 +485,9 @@ namespace Infragistics.Win.UltraWinTree
 
 			if ( null != this.topNode && !this.IsInTree( this.topNode ) )
 				this.topNode = null;
+
+			if ( null != this.hotTrackingNode && !this.IsInTree( this.hotTrackingNode ) )
+				this.hotTrackingNode = null;
 
 			if ( null != this.selectionPivot && !this.IsInTree( this.selectionPivot ) )
 				this.selectionPivot = null;

@@ -108,9 +108,11 @@ namespace UltraWinTree.Tests
 			tree.Nodes.RemoveAt( 1 );
 			Assert.Equal( "Node 3", tree.TopNode.Text );
 
+			tree.HotTrackingNode = tree.Nodes[0];
 			tree.Nodes.Clear();
 			Assert.Null( tree.TopNode );
 			Assert.Null( tree.ActiveNode );
+			Assert.Null( tree.HotTrackingNode );
 		}
 	}
 }
