@@ -86,7 +86,7 @@ namespace Infragistics.Win.UltraWinTree
 		}
 
 		/// <summary>
-		/// Releases the tip and the timer.
+		/// Releases the tip, the timer and the level Overrides.
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
@@ -94,6 +94,9 @@ namespace Infragistics.Win.UltraWinTree
 			{
 				this.toolTipControl.Dispose();
 				this.editTimer.Dispose();
+
+				if ( null != this.nodeLevelOverrides )
+					this.nodeLevelOverrides.Dispose();
 			}
 
 			base.Dispose( disposing );
