@@ -415,8 +415,7 @@ namespace Infragistics.Win.UltraWinTree
 
 		/// <summary>
 		/// Transfers the node objects themselves instead of copying them; afterwards the editing
-		/// tree's collection is expected to be empty. The node count is checked again right after
-		/// this.
+		/// tree's collection is empty and the caller's first node, if any, is made active.
 		/// </summary>
 		private void OK_Click(object sender, EventArgs e)
 		{
@@ -424,7 +423,7 @@ namespace Infragistics.Win.UltraWinTree
 			// the existing node state is kept and no copies have to be made.
 			m_ultraTreeView.Nodes.steal_nodes( this.ultraTree1.Nodes );
 
-			if(this.ultraTree1.Nodes.Count > 0)
+			if(m_ultraTreeView.Nodes.Count > 0)
 				m_ultraTreeView.ActiveNode = m_ultraTreeView.Nodes[0];
 		}
 
@@ -492,7 +491,7 @@ namespace Infragistics.Win.UltraWinTree
 		private void button5_Click(object sender, EventArgs e)
 		{
 			string message = Shared.SR.GetString("AllNodesDelete");
-			DialogResult dlgResult  = System.Windows.Forms.MessageBox.Show(message,"Infragistics UltraWinTree",MessageBoxButtons.YesNo);
+			DialogResult dlgResult  = System.Windows.Forms.MessageBox.Show(message,Shared.SR.GetString("NodeEditorTitle"),MessageBoxButtons.YesNo);
 			if(dlgResult == DialogResult.Yes)
 			{
 				this.ultraTree1.Nodes.Clear();

@@ -1373,6 +1373,7 @@ namespace Infragistics.Win.UltraWinTree
 			if ( null == this.editBox )
 			{
 				this.editBox = new TextBox();
+				this.editBox.PreviewKeyDown += new PreviewKeyDownEventHandler( this.OnEditBoxPreviewKeyDown );
 				this.editBox.KeyDown += new KeyEventHandler( this.OnEditBoxKeyDown );
 				this.editBox.LostFocus += new EventHandler( this.OnEditBoxLostFocus );
 			}
@@ -1426,6 +1427,16 @@ namespace Infragistics.Win.UltraWinTree
 
 			if ( hadFocus )
 				this.Focus();
+		}
+
+		/// <summary>
+		/// Keeps Enter and Escape for the edit box, so that they end the edit rather than press the
+		/// form's accept or cancel button.
+		/// </summary>
+		private void OnEditBoxPreviewKeyDown( object sender, PreviewKeyDownEventArgs e )
+		{
+			if ( Keys.Enter == e.KeyCode || Keys.Escape == e.KeyCode )
+				e.IsInputKey = true;
 		}
 
 		private void OnEditBoxKeyDown( object sender, KeyEventArgs e )
