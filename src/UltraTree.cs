@@ -484,7 +484,7 @@ namespace Infragistics.Win.UltraWinTree
 				this.TerminateEditing( this.editNode, false );
 
 			if ( null != this.activeNode && !this.IsInTree( this.activeNode ) )
-				this.activeNode = null;
+				this.ActiveNode = null;
 
 			if ( null != this.topNode && !this.IsInTree( this.topNode ) )
 				this.topNode = null;

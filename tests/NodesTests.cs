@@ -109,7 +109,10 @@ namespace UltraWinTree.Tests
 			Assert.Equal( "Node 3", tree.TopNode.Text );
 
 			tree.HotTrackingNode = tree.Nodes[0];
+			UltraTreeNode reported = tree.Nodes[0];
+			tree.AfterActivate += ( s, e ) => reported = e.TreeNode;
 			tree.Nodes.Clear();
+			Assert.Null( reported );
 			Assert.Null( tree.TopNode );
 			Assert.Null( tree.ActiveNode );
 			Assert.Null( tree.HotTrackingNode );
