@@ -1153,15 +1153,13 @@ namespace Infragistics.Win.UltraWinTree
 		}
 
 		/// <summary>
-		/// Records whether the layout shows a scroll bar, and takes its range when it does.
+		/// Records whether the layout shows the vertical scroll bar; the client area has taken the
+		/// ranges already.
 		/// </summary>
 		internal void UpdateScrollbarVisibility( ScrollBarType type, bool visible )
 		{
 			if ( ScrollBarType.vertical == type )
 				this.verticalScrollShown = visible;
-
-			if ( visible )
-				( (IScrollbarHost)this ).InitializeScrollbars();
 		}
 
 		/// <summary>

@@ -123,6 +123,7 @@ namespace Infragistics.Win
 	/// <summary>
 	/// Resolved appearance values that an element draws with.
 	/// </summary>
+	[Serializable]
 	public struct AppearanceData
 	{
 		private Color backColor;
@@ -210,93 +211,83 @@ namespace Infragistics.Win
 	[TypeConverter( typeof( ExpandableObjectConverter ) )]
 	public class Appearance : SubObjectBase
 	{
-		private Color backColor = Color.Empty;
-		private Color foreColor = Color.Empty;
-		private Color borderColor = Color.Empty;
-		private DefaultableBoolean fontBold;
-		private DefaultableBoolean fontItalic;
-		private DefaultableBoolean fontUnderline;
-		private string fontName;
-		private float fontSize;
-		private HAlign imageHAlign;
-		private VAlign imageVAlign;
-		private Image imageBackground;
+		private AppearanceData data;
 
 		/// <summary>Background color.</summary>
 		public Color BackColor
 		{
-			get { return this.backColor; }
-			set { this.backColor = value; this.NotifyPropChange( AppearancePropIds.BackColor ); }
+			get { return this.data.BackColor; }
+			set { this.data.BackColor = value; this.NotifyPropChange( AppearancePropIds.BackColor ); }
 		}
 
 		/// <summary>Text color.</summary>
 		public Color ForeColor
 		{
-			get { return this.foreColor; }
-			set { this.foreColor = value; this.NotifyPropChange( AppearancePropIds.ForeColor ); }
+			get { return this.data.ForeColor; }
+			set { this.data.ForeColor = value; this.NotifyPropChange( AppearancePropIds.ForeColor ); }
 		}
 
 		/// <summary>Border and line color.</summary>
 		public Color BorderColor
 		{
-			get { return this.borderColor; }
-			set { this.borderColor = value; this.NotifyPropChange( AppearancePropIds.BorderColor ); }
+			get { return this.data.BorderColor; }
+			set { this.data.BorderColor = value; this.NotifyPropChange( AppearancePropIds.BorderColor ); }
 		}
 
 		/// <summary>Bold font.</summary>
 		public DefaultableBoolean FontBold
 		{
-			get { return this.fontBold; }
-			set { this.fontBold = value; this.NotifyPropChange( AppearancePropIds.FontData ); }
+			get { return this.data.FontBold; }
+			set { this.data.FontBold = value; this.NotifyPropChange( AppearancePropIds.FontData ); }
 		}
 
 		/// <summary>Italic font.</summary>
 		public DefaultableBoolean FontItalic
 		{
-			get { return this.fontItalic; }
-			set { this.fontItalic = value; this.NotifyPropChange( AppearancePropIds.FontData ); }
+			get { return this.data.FontItalic; }
+			set { this.data.FontItalic = value; this.NotifyPropChange( AppearancePropIds.FontData ); }
 		}
 
 		/// <summary>Underlined font.</summary>
 		public DefaultableBoolean FontUnderline
 		{
-			get { return this.fontUnderline; }
-			set { this.fontUnderline = value; this.NotifyPropChange( AppearancePropIds.FontData ); }
+			get { return this.data.FontUnderline; }
+			set { this.data.FontUnderline = value; this.NotifyPropChange( AppearancePropIds.FontData ); }
 		}
 
 		/// <summary>Font family name.</summary>
 		public string FontName
 		{
-			get { return this.fontName; }
-			set { this.fontName = value; this.NotifyPropChange( AppearancePropIds.FontData ); }
+			get { return this.data.FontName; }
+			set { this.data.FontName = value; this.NotifyPropChange( AppearancePropIds.FontData ); }
 		}
 
 		/// <summary>Font size in points; 0 keeps the base size.</summary>
 		public float FontSize
 		{
-			get { return this.fontSize; }
-			set { this.fontSize = value; this.NotifyPropChange( AppearancePropIds.FontData ); }
+			get { return this.data.FontSize; }
+			set { this.data.FontSize = value; this.NotifyPropChange( AppearancePropIds.FontData ); }
 		}
 
 		/// <summary>Horizontal image alignment.</summary>
 		public HAlign ImageHAlign
 		{
-			get { return this.imageHAlign; }
-			set { this.imageHAlign = value; this.NotifyPropChange( AppearancePropIds.ImageHAlign ); }
+			get { return this.data.ImageHAlign; }
+			set { this.data.ImageHAlign = value; this.NotifyPropChange( AppearancePropIds.ImageHAlign ); }
 		}
 
 		/// <summary>Vertical image alignment.</summary>
 		public VAlign ImageVAlign
 		{
-			get { return this.imageVAlign; }
-			set { this.imageVAlign = value; this.NotifyPropChange( AppearancePropIds.ImageVAlign ); }
+			get { return this.data.ImageVAlign; }
+			set { this.data.ImageVAlign = value; this.NotifyPropChange( AppearancePropIds.ImageVAlign ); }
 		}
 
 		/// <summary>Image drawn stretched behind the element.</summary>
 		public Image ImageBackground
 		{
-			get { return this.imageBackground; }
-			set { this.imageBackground = value; this.NotifyPropChange( AppearancePropIds.ImageBackground ); }
+			get { return this.data.ImageBackground; }
+			set { this.data.ImageBackground = value; this.NotifyPropChange( AppearancePropIds.ImageBackground ); }
 		}
 
 		/// <summary>
@@ -305,21 +296,21 @@ namespace Infragistics.Win
 		/// </summary>
 		public void MergeData( ref AppearanceData data, ref AppearancePropFlags requestedProps )
 		{
-			if ( 0 != ( requestedProps & AppearancePropFlags.BackColor ) && !this.backColor.IsEmpty )
+			if ( 0 != ( requestedProps & AppearancePropFlags.BackColor ) && !this.data.BackColor.IsEmpty )
 			{
-				data.BackColor = this.backColor;
+				data.BackColor = this.data.BackColor;
 				requestedProps &= ~AppearancePropFlags.BackColor;
 			}
 
-			if ( 0 != ( requestedProps & AppearancePropFlags.ForeColor ) && !this.foreColor.IsEmpty )
+			if ( 0 != ( requestedProps & AppearancePropFlags.ForeColor ) && !this.data.ForeColor.IsEmpty )
 			{
-				data.ForeColor = this.foreColor;
+				data.ForeColor = this.data.ForeColor;
 				requestedProps &= ~AppearancePropFlags.ForeColor;
 			}
 
-			if ( 0 != ( requestedProps & AppearancePropFlags.BorderColor ) && !this.borderColor.IsEmpty )
+			if ( 0 != ( requestedProps & AppearancePropFlags.BorderColor ) && !this.data.BorderColor.IsEmpty )
 			{
-				data.BorderColor = this.borderColor;
+				data.BorderColor = this.data.BorderColor;
 				requestedProps &= ~AppearancePropFlags.BorderColor;
 			}
 
@@ -327,32 +318,32 @@ namespace Infragistics.Win
 			if ( 0 != ( requestedProps & AppearancePropFlags.FontData ) )
 			{
 				if ( DefaultableBoolean.Default == data.FontBold )
-					data.FontBold = this.fontBold;
+					data.FontBold = this.data.FontBold;
 				if ( DefaultableBoolean.Default == data.FontItalic )
-					data.FontItalic = this.fontItalic;
+					data.FontItalic = this.data.FontItalic;
 				if ( DefaultableBoolean.Default == data.FontUnderline )
-					data.FontUnderline = this.fontUnderline;
+					data.FontUnderline = this.data.FontUnderline;
 				if ( null == data.FontName )
-					data.FontName = this.fontName;
+					data.FontName = this.data.FontName;
 				if ( data.FontSize <= 0 )
-					data.FontSize = this.fontSize;
+					data.FontSize = this.data.FontSize;
 			}
 
-			if ( 0 != ( requestedProps & AppearancePropFlags.ImageHAlign ) && HAlign.Default != this.imageHAlign )
+			if ( 0 != ( requestedProps & AppearancePropFlags.ImageHAlign ) && HAlign.Default != this.data.ImageHAlign )
 			{
-				data.ImageHAlign = this.imageHAlign;
+				data.ImageHAlign = this.data.ImageHAlign;
 				requestedProps &= ~AppearancePropFlags.ImageHAlign;
 			}
 
-			if ( 0 != ( requestedProps & AppearancePropFlags.ImageVAlign ) && VAlign.Default != this.imageVAlign )
+			if ( 0 != ( requestedProps & AppearancePropFlags.ImageVAlign ) && VAlign.Default != this.data.ImageVAlign )
 			{
-				data.ImageVAlign = this.imageVAlign;
+				data.ImageVAlign = this.data.ImageVAlign;
 				requestedProps &= ~AppearancePropFlags.ImageVAlign;
 			}
 
-			if ( 0 != ( requestedProps & AppearancePropFlags.ImageBackground ) && null != this.imageBackground )
+			if ( 0 != ( requestedProps & AppearancePropFlags.ImageBackground ) && null != this.data.ImageBackground )
 			{
-				data.ImageBackground = this.imageBackground;
+				data.ImageBackground = this.data.ImageBackground;
 				requestedProps &= ~AppearancePropFlags.ImageBackground;
 			}
 		}
@@ -362,17 +353,7 @@ namespace Infragistics.Win
 		/// </summary>
 		public void CopyFrom( Appearance source )
 		{
-			this.backColor = source.backColor;
-			this.foreColor = source.foreColor;
-			this.borderColor = source.borderColor;
-			this.fontBold = source.fontBold;
-			this.fontItalic = source.fontItalic;
-			this.fontUnderline = source.fontUnderline;
-			this.fontName = source.fontName;
-			this.fontSize = source.fontSize;
-			this.imageHAlign = source.imageHAlign;
-			this.imageVAlign = source.imageVAlign;
-			this.imageBackground = source.imageBackground;
+			this.data = source.data;
 			this.NotifyPropChange( AppearancePropIds.BackColor );
 		}
 
@@ -389,10 +370,7 @@ namespace Infragistics.Win
 		/// </summary>
 		public bool ShouldSerialize()
 		{
-			return !this.backColor.IsEmpty || !this.foreColor.IsEmpty || !this.borderColor.IsEmpty ||
-				DefaultableBoolean.Default != this.fontBold || DefaultableBoolean.Default != this.fontItalic ||
-				DefaultableBoolean.Default != this.fontUnderline || null != this.fontName || this.fontSize > 0 ||
-				HAlign.Default != this.imageHAlign || VAlign.Default != this.imageVAlign || null != this.imageBackground;
+			return !this.data.Equals( new AppearanceData() );
 		}
 
 		/// <summary>
