@@ -491,7 +491,7 @@ namespace Infragistics.Win.UltraWinTree
 		private void button5_Click(object sender, EventArgs e)
 		{
 			string message = Shared.SR.GetString("AllNodesDelete");
-			DialogResult dlgResult  = System.Windows.Forms.MessageBox.Show(message,Shared.SR.GetString("NodeEditorTitle"),MessageBoxButtons.YesNo);
+			DialogResult dlgResult  = System.Windows.Forms.MessageBox.Show(message,"Infragistics UltraWinTree",MessageBoxButtons.YesNo);
 			if(dlgResult == DialogResult.Yes)
 			{
 				this.ultraTree1.Nodes.Clear();
@@ -532,7 +532,7 @@ namespace Infragistics.Win.UltraWinTree
         private void ultraTree1_AfterActivate(object sender, NodeEventArgs e)
         {
 			if(this.ultraTree1.ActiveNode != null)
-				this.label1.Text = this.ultraTree1.ActiveNode.Text;
+				this.label1.Text = this.textBox1.Text = this.ultraTree1.ActiveNode.Text;
 			else
 				this.label1.Text = string.Empty;
         }

@@ -57,7 +57,7 @@ namespace UltraWinTree.Tests
 			TestTree tree = Fruit();
 			UltraTreeNode activated = null;
 			tree.AfterActivate += ( s, e ) => activated = e.TreeNode;
-			string label = null, edited = null;
+			string label = null, afterDelete = null, edited = null;
 			bool closedByEnter = true;
 			object result = EditNodes( tree, form =>
 			{
@@ -69,6 +69,7 @@ namespace UltraWinTree.Tests
 				Type( form, "Onion" );
 				Press( form, "button3" );
 				label = Find<Label>( form, "label1" ).Text;
+				afterDelete = Find<TextBox>( form, "textBox1" ).Text;
 
 				// Enter in the tree's label edit box ends the edit, not the dialog.
 				UltraTree editorTree = Find<UltraTree>( form, "treeView1" );
@@ -85,6 +86,7 @@ namespace UltraWinTree.Tests
 
 			Assert.Same( tree.Nodes, result );
 			Assert.Equal( "Leek", label );
+			Assert.Equal( "Leek", afterDelete );
 			Assert.False( closedByEnter );
 			Assert.Equal( "Leeks", edited );
 			Assert.Equal( 2, tree.Nodes.Count );
