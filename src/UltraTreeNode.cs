@@ -405,6 +405,19 @@ namespace Infragistics.Win.UltraWinTree
 
 				this.NotifyPropChange( PropertyIds.IsExpanded );
 
+				// A collapse that hides the active node activates and selects this node, as a click does.
+				if ( !value && null != this.control )
+				{
+					for ( UltraTreeNode node = this.control.ActiveNode; null != node; node = node.Parent )
+					{
+						if ( this == node.Parent )
+						{
+							this.control.SelectNode( this, false, false );
+							break;
+						}
+					}
+				}
+
 				if ( null != this.control )
 					this.control.SendEvent( value ? TreeEventIds.AfterExpand : TreeEventIds.AfterCollapse, new NodeEventArgs( this ) );
 			}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
 using Xunit;
@@ -66,6 +67,14 @@ namespace UltraWinTree.Tests
 			Assert.True( tree.Key( Keys.Subtract ) );
 			Assert.True( tree.Key( Keys.Multiply ) );
 			Assert.True( tree.Nodes["A"].Nodes["A2"].Expanded );
+
+			// Collapsing the parent of the active node by its indicator activates and selects the parent.
+			tree.ClickAt( tree.TextOf( tree.Nodes["A"].Nodes["A1"] ) );
+			tree.ClickAt( tree.CenterOf( tree.Nodes["A"], typeof( PreNodeAreaUIElement ) ) );
+			Assert.True( tree.Nodes["A"].IsActive && tree.Nodes["A"].Selected );
+			Assert.True( tree.Key( Keys.Down ) );
+			Assert.Equal( new[] { "B" }, new[] { tree.ActiveNode.Text, tree.SelectedNodes[0].Text }.Distinct() );
+			Assert.False( tree.Nodes["A"].Expanded );
 		}
 
 		[Fact]
