@@ -1477,6 +1477,10 @@ namespace Infragistics.Win.UltraWinTree
 
 		private void OnEditBoxLostFocus( object sender, EventArgs e )
 		{
+			// A press focuses the tree before it arrives; the press then decides whether the edit ends.
+			if ( this.ContainsFocus && !this.editBox.ContainsFocus )
+				return;
+
 			this.TerminateEditing( this.editNode, true );
 		}
 

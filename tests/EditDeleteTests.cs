@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinTree;
@@ -24,11 +23,17 @@ namespace UltraWinTree.Tests
 
 		static TextBox EditBox( UltraTree tree ) => Assert.IsType<TextBox>( Assert.Single( tree.Controls ) );
 
-		static bool WaitForEdit( UltraTreeNode node, int ms )
+		// A timer of the double-click time started after the tree's delayed click ticks after it.
+		static bool WaitForEdit( UltraTreeNode node )
 		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while ( !node.IsEditing && watch.ElapsedMilliseconds < ms )
-				Application.DoEvents();
+			bool ticked = false;
+			using ( Timer timer = new Timer { Interval = SystemInformation.DoubleClickTime } )
+			{
+				timer.Tick += ( s, e ) => ticked = true;
+				timer.Start();
+				while ( !ticked )
+					Application.DoEvents();
+			}
 			return node.IsEditing;
 		}
 
@@ -40,9 +45,9 @@ namespace UltraWinTree.Tests
 			UltraTreeNode a = tree.Nodes[0];
 			tree.ClickAt( tree.TextOf( a ) );
 			tree.DoubleClickAt( tree.TextOf( a ) );
-			Assert.False( WaitForEdit( a, SystemInformation.DoubleClickTime + 300 ) );
+			Assert.False( WaitForEdit( a ) );
 			tree.ClickAt( tree.TextOf( a ) );
-			Assert.True( WaitForEdit( a, 3000 ) );
+			Assert.True( WaitForEdit( a ) );
 			Assert.Equal( a.TextRectangle.Location, EditBox( tree ).Location );
 
 			EditBox( tree ).Text = "Apple";
@@ -60,6 +65,10 @@ namespace UltraWinTree.Tests
 			TestTree tree = Tree( log );
 			UltraTreeNode b = tree.Nodes[1];
 			tree.ActiveNode = b;
+			using Form form = new Form();
+			TextBox other = new TextBox();
+			form.Controls.AddRange( new Control[] { tree, other } );
+			form.Show();
 			int calls = 0;
 			tree.ValidateLabelEdit += ( s, e ) => { if ( calls++ == 0 ) e.Cancel = true; else e.LabelEditText = e.LabelEditText.ToUpper(); };
 			Assert.True( tree.Key( Keys.F2 ) );
@@ -67,7 +76,8 @@ namespace UltraWinTree.Tests
 			tree.Key( Keys.Enter );
 			Assert.True( b.IsEditing );
 			Assert.Equal( "B", b.Text );
-			tree.TerminateEditing( b, true );
+			// Focus moving to another control saves.
+			other.Focus();
 			Assert.Equal( "BEAN", b.Text );
 			Assert.Equal( new[] { "Before B", "Validate bean", "Validate bean", "After BEAN" }, log );
 		}
@@ -83,9 +93,13 @@ namespace UltraWinTree.Tests
 			Assert.True( tree.Key( Keys.Escape ) );
 			Assert.False( a.IsEditing );
 
-			// Pressing another node ends the edit without saving it.
+			// Pressing another node, which focuses the tree first, ends the edit without saving it.
+			using Form form = new Form();
+			form.Controls.Add( tree );
+			form.Show();
 			tree.Key( Keys.F2 );
 			EditBox( tree ).Text = "y";
+			tree.Focus();
 			tree.ClickAt( tree.TextOf( b ) );
 			Assert.False( a.IsEditing );
 			Assert.Empty( tree.Controls );
