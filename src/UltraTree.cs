@@ -1315,13 +1315,29 @@ namespace Infragistics.Win.UltraWinTree
 		}
 
 		/// <summary>
-		/// Raises SelectionDragStart when the mouse drags a selected node.
+		/// Raises SelectionDragStart when the mouse drags a selected node. With the AutoDrag select
+		/// types the drag selects instead: the node under the mouse, or the range from the pressed node.
 		/// </summary>
 		protected override void OnMouseMove( MouseEventArgs e )
 		{
 			base.OnMouseMove( e );
 
 			UltraTreeNode node = this.mouseDownNode;
+			SelectType type = null == node ? SelectType.Default : node.SelectionTypeResolved;
+
+			if ( MouseButtons.Left == e.Button && ( SelectType.SingleAutoDrag == type || SelectType.ExtendedAutoDrag == type ) )
+			{
+				UltraTreeNode over = this.GetNodeFromPoint( e.Location );
+
+				if ( null != over && over != this.ActiveNode )
+				{
+					node.OKToStartTimer = false;
+					this.selectionPivot = node;
+					this.SelectNode( over, true, false );
+				}
+
+				return;
+			}
 
 			if ( null == node || this.dragStarted || MouseButtons.Left != e.Button || !node.Selected )
 				return;

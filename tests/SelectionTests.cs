@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinTree;
@@ -18,6 +20,31 @@ namespace UltraWinTree.Tests
 				tree.Nodes.Add( text, text );
 			tree.LayOut();
 			return tree;
+		}
+
+		[DllImport( "libX11" )] static extern IntPtr XOpenDisplay( IntPtr name );
+		[DllImport( "libX11" )] static extern byte XKeysymToKeycode( IntPtr display, long keysym );
+		[DllImport( "libX11" )] static extern int XSendEvent( IntPtr display, IntPtr window, bool propagate, long mask, long[] xevent );
+		[DllImport( "libX11" )] static extern int XSync( IntPtr display, bool discard );
+		static readonly IntPtr display = XOpenDisplay( IntPtr.Zero );
+
+		// Clicks the node's text while Ctrl or Shift is down, as the X server tells the tree's window.
+		static void ClickWith( TestTree tree, Keys key, UltraTreeNode node )
+		{
+			long keysym = Keys.Shift == key ? 0xffe1 : 0xffe3;
+			for ( int type = 2; type <= 3; type++ ) // KeyPress, then KeyRelease
+			{
+				long[] xevent = new long[24];
+				xevent[0] = type;
+				xevent[4] = (long)tree.Handle;
+				xevent[10] = (long)XKeysymToKeycode( display, keysym ) << 32;
+				xevent[11] = 1;
+				XSendEvent( display, tree.Handle, false, 0, xevent );
+				XSync( display, false );
+				Application.DoEvents();
+				if ( 2 == type )
+					tree.ClickAt( tree.TextOf( node ) );
+			}
 		}
 
 		static string[] Selected( UltraTree tree ) =>
@@ -58,12 +85,12 @@ namespace UltraWinTree.Tests
 			TestTree tree = Tree( SelectType.Extended, "A", "B", "C", "D", "E" );
 			TreeNodesCollection n = tree.Nodes;
 			tree.ClickAt( tree.TextOf( n[0] ) );
-			tree.SelectNode( n[2], false, true );
+			ClickWith( tree, Keys.Control, n[2] );
 			Assert.Equal( new[] { "A", "C" }, Selected( tree ) );
-			tree.SelectNode( n[0], false, true );
+			ClickWith( tree, Keys.Control, n[0] );
 			Assert.Equal( new[] { "C" }, Selected( tree ) );
-			tree.SelectNode( n[3], false, true );
-			tree.SelectNode( n[1], true, false );
+			ClickWith( tree, Keys.Control, n[3] );
+			ClickWith( tree, Keys.Shift, n[1] );
 			Assert.Equal( new[] { "B", "C", "D" }, Selected( tree ) );
 			Assert.True( tree.Key( Keys.Shift | Keys.Down ) );
 			Assert.Equal( new[] { "C", "D" }, Selected( tree ) );
@@ -85,6 +112,18 @@ namespace UltraWinTree.Tests
 			Assert.Equal( new[] { "C", "D" }, Selected( tree ) );
 			tree.ClickAt( c );
 			Assert.Equal( new[] { "C" }, Selected( tree ) );
+
+			// With the AutoDrag types a drag selects as it goes instead of starting a drag.
+			tree.Override.SelectionType = SelectType.ExtendedAutoDrag;
+			tree.Press( tree.TextOf( n[3] ) );
+			tree.MoveTo( tree.TextOf( n[1] ), MouseButtons.Left );
+			tree.Release( tree.TextOf( n[1] ) );
+			Assert.Equal( new[] { "B", "C", "D" }, Selected( tree ) );
+			tree.Override.SelectionType = SelectType.SingleAutoDrag;
+			tree.Press( tree.TextOf( n[4] ) );
+			tree.MoveTo( tree.TextOf( n[3] ), MouseButtons.Left );
+			Assert.Equal( new[] { "D" }, Selected( tree ) );
+			Assert.Same( n[3], tree.ActiveNode );
 			Assert.Equal( 1, drags );
 		}
 
