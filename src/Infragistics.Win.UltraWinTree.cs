@@ -48,19 +48,23 @@ namespace Infragistics.Win.UltraWinTree
 
 		#region CompareItemTo
 		/// <summary>
-		/// Negative means the item goes before this[index]. A supplied comparer is used as is, with
-		/// no descending flip; the flip applies only to the node's own CompareTo.
+		/// Negative means the item goes before this[index]. The descending flip applies to a
+		/// supplied comparer as to the node's own CompareTo, as in IComparer.Compare.
 		/// </summary>
 		private int CompareItemTo(UltraTreeNode itemToCompare, System.Collections.IComparer comparer, int index )
 		{
+			int compared;
+
 			// this if for infragistics IComparer implementation
 			if ( comparer != null )
 			{
-				return comparer.Compare(itemToCompare, this[index]);
+				compared = comparer.Compare(itemToCompare, this[index]);
 			}
-
-			// otherwise - raw comparison (assumes items implement IComparable, of course!)
-			int compared = itemToCompare.CompareTo(this[index]);
+			else
+			{
+				// otherwise - raw comparison (assumes items implement IComparable, of course!)
+				compared = itemToCompare.CompareTo(this[index]);
+			}
 
 			// if sorting, reverse comparison for descending sort
 			//
@@ -192,36 +196,11 @@ namespace Infragistics.Win.UltraWinTree
 		// Returns: true if adding the node performed any sorting, false otherwise
 		internal bool AssureNodeConsistentWithSortSettings( UltraTreeNode node )
 		{
-			if( null != this.ParentNode )
+			if( SortType.Ascending == this.SortResolved ||
+				SortType.Descending == this.SortResolved )
 			{
-				if( SortType.Ascending == this.SortResolved ||
-					SortType.Descending == this.SortResolved )
-				{
-					this.InsertSorted( node, this.SortComparerResolved );
-					return true;
-				}
-			}
-			else
-			{
-				if( this.Control.HasNodeLevelOverride( 0 ) && this.Control.NodeLevelOverrides[0].ShouldSerializeSort() )
-				{
-					if( SortType.Ascending == this.Control.NodeLevelOverrides[0].Sort ||
-						SortType.Descending == this.Control.NodeLevelOverrides[0].Sort )
-					{
-						this.InsertSorted( node, this.Control.SortComparerResolved );
-						return true;
-					}
-				}
-				else
-				{
-					if( SortType.Ascending == this.Control.Override.Sort ||
-						SortType.Descending == this.Control.Override.Sort )
-					{
-						this.InsertSorted( node, this.Control.SortComparerResolved );
-						return true;
-					}
-				}
-
+				this.InsertSorted( node, this.SortComparerResolved );
+				return true;
 			}
 
 			return false;
@@ -389,9 +368,6 @@ namespace Infragistics.Win.UltraWinTree
 				this.control = this.ParentNode.Control;
 
 			UltraTreeNode node = this.CoerceNode(value);
-			// Parent is assigned before AddNodeInternal, so SetNodeLevel inside the add sees the
-			// node's new Parent.
-			if( null != node ) node.Parent = this.parentNode;
 			int i = AddNodeInternal( node ); 
 			return i;
 		}
@@ -568,6 +544,10 @@ namespace Infragistics.Win.UltraWinTree
 
 			if( base.Contains(node) )
 				return this.IndexOf(node);
+
+			// Parent is assigned after the key checks, so a refused node keeps its place, and
+			// before InternalAdd, so SetNodeLevel sees the node's new Parent.
+			node.Parent = this.parentNode;
 
 			// Subscribes before adding so that later property changes on the node bubble up
 			// through this collection.
@@ -1110,6 +1090,10 @@ namespace Infragistics.Win.UltraWinTree
 						// The new override is bound to this tree so that its resolved values come
 						// from the right control.
 						this.propsOverride.InternalSetControl( this.Control );
+
+						// An Override that sorts re-sorts the nodes as a change of its Sort does.
+						if ( this.propsOverride.ShouldSerializeSort() || this.propsOverride.ShouldSerializeSortComparer() )
+							this.propsOverride.NotifyPropChange( PropertyIds.Sort );
 					}
 
 					// dirty
@@ -1210,7 +1194,7 @@ namespace Infragistics.Win.UltraWinTree
 
 		/// <summary>
 		/// Used by SortSelfOnly. The descending flip applies to both the comparer result and the
-		/// default comparison, unlike CompareItemTo, which flips only the default one.
+		/// default comparison, as in CompareItemTo.
 		/// </summary>
 		int IComparer.Compare( object x, object y )
 		{

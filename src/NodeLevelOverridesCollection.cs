@@ -38,9 +38,12 @@ namespace Infragistics.Win.UltraWinTree
         protected override void OnDispose()
         {
             // Handlers are detached before each item is disposed, so that disposal cannot raise
-            // notifications back into this collection.
+            // notifications back into this collection. Slots left empty by the indexer are skipped.
             foreach( Override item in this )
             {
+				if ( null == item )
+					continue;
+
 				item.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
 				item.Dispose( );
             }
@@ -139,6 +142,7 @@ namespace Infragistics.Win.UltraWinTree
 			node.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 
 			this.InternalAdd( node );
+			this.NotifyPropChange( PropertyIds.NodeLevelOverrides, null );
 
 			return node;
 		}
@@ -245,6 +249,7 @@ namespace Infragistics.Win.UltraWinTree
 
 			this.InternalRemove( index );
 			node.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
+			this.NotifyPropChange( PropertyIds.NodeLevelOverrides, null );
 		}
 
 
@@ -254,6 +259,7 @@ namespace Infragistics.Win.UltraWinTree
 		public void Clear()
 		{
             this.InternalClear();
+			this.NotifyPropChange( PropertyIds.NodeLevelOverrides, null );
 		}
 
         /// <summary>
@@ -314,7 +320,9 @@ namespace Infragistics.Win.UltraWinTree
 			item.Initialize( this.treeControl );
 
 			item.SubObjectPropChanged += this.SubObjectPropChangeHandler;
-			return this.InternalAdd( item );			
+			int index = this.InternalAdd( item );
+			this.NotifyPropChange( PropertyIds.NodeLevelOverrides, null );
+			return index;
 		}
 
 
@@ -336,6 +344,7 @@ namespace Infragistics.Win.UltraWinTree
 			item.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 
 			this.InternalInsert( index, item );
+			this.NotifyPropChange( PropertyIds.NodeLevelOverrides, null );
 		}
 
 
@@ -374,6 +383,7 @@ namespace Infragistics.Win.UltraWinTree
 			
 			item.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
 			this.InternalRemove( item );
+			this.NotifyPropChange( PropertyIds.NodeLevelOverrides, null );
 		}
 
 		/// <summary>

@@ -429,6 +429,8 @@ namespace Infragistics.Win.UltraWinTree
 		/// </summary>
 		public void CopyFrom( Override source )
 		{
+			bool sortChanged = this.sort != source.sort || this.sortComparer != source.sortComparer;
+
 			this.sort = source.sort;
 			this.sortComparer = source.sortComparer;
 			this.selectionType = source.selectionType;
@@ -449,6 +451,10 @@ namespace Infragistics.Win.UltraWinTree
 			this.CopyAppearance( ref this.selectedNodeAppearance, source.selectedNodeAppearance );
 			this.CopyAppearance( ref this.expandedNodeAppearance, source.expandedNodeAppearance );
 			this.CopyAppearance( ref this.hotTrackingNodeAppearance, source.hotTrackingNodeAppearance );
+
+			// A Sort or SortComparer brought in re-sorts the nodes as a change of the property does.
+			if ( sortChanged )
+				this.NotifyPropChange( PropertyIds.Sort );
 
 			this.NotifyPropChange( PropertyIds.Override );
 		}

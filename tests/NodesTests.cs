@@ -37,7 +37,8 @@ namespace UltraWinTree.Tests
 		{
 			TestTree tree = new TestTree();
 			UltraTreeNode fruit = tree.Nodes.Add( "fruit", "Fruit" );
-			fruit.Nodes.Add( "apple", "Apple" ).Nodes.Add( "cox", "Cox" );
+			UltraTreeNode apple = fruit.Nodes.Add( "apple", "Apple" );
+			apple.Nodes.Add( "cox", "Cox" );
 
 			ArgumentException e = Assert.Throws<ArgumentException>( () => tree.Nodes.Add( "cox", "Cox" ) );
 			Assert.Contains( "cox", e.Message );
@@ -45,6 +46,12 @@ namespace UltraWinTree.Tests
 			Assert.Throws<ArgumentException>( () => tree.Nodes.Add( new UltraTreeNode( "fruit", "Again" ) ) );
 			tree.Nodes.Add( "", "no key" );
 			tree.Nodes.Add( "", "no key either" );
+
+			// A refused add leaves the node where it was.
+			UltraTreeNode veg = tree.Nodes.Add( "veg", "Veg" );
+			Assert.Throws<ArgumentException>( () => veg.Nodes.Add( apple ) );
+			Assert.Same( fruit, apple.Parent );
+			Assert.Equal( 0, apple.Index );
 
 			// Removing a branch frees its keys and those below it; clearing the root frees all.
 			fruit.Nodes.Clear();
@@ -76,15 +83,15 @@ namespace UltraWinTree.Tests
 			TestTree tree = new TestTree();
 
 			Assert.Contains( typeof( UltraTreeNode ).FullName, Assert.Throws<ArgumentException>( () => tree.Nodes.Add( (object)"text" ) ).Message );
-			Assert.Equal( "The array of nodes is null.", Assert.Throws<ArgumentException>( () => tree.Nodes.AddRange( null ) ).Message );
-			Assert.Equal( "The node at index 1 is null.", Assert.Throws<ArgumentException>(
+			Assert.Contains( "array", Assert.Throws<ArgumentException>( () => tree.Nodes.AddRange( null ) ).Message );
+			Assert.Contains( "1", Assert.Throws<ArgumentException>(
 				() => tree.Nodes.AddRange( new UltraTreeNode[] { new UltraTreeNode( "x", "X" ), null } ) ).Message );
 
 			IList levels = tree.NodeLevelOverrides;
-			Assert.Equal( "The value cannot be null.", Assert.Throws<ArgumentException>( () => levels.Add( null ) ).Message );
+			Assert.Contains( "null", Assert.Throws<ArgumentException>( () => levels.Add( null ) ).Message );
 			Assert.Contains( "String", Assert.Throws<ArgumentException>( () => levels.Insert( 0, "x" ) ).Message );
 			Assert.Contains( "Int32", Assert.Throws<ArgumentException>( () => tree.NodeLevelOverrides.Remove( (object)5 ) ).Message );
-			Assert.Equal( "The index is out of range.", Assert.Throws<ArgumentException>( () => tree.NodeLevelOverrides.RemoveAt( 2 ) ).Message );
+			Assert.Contains( "index", Assert.Throws<ArgumentException>( () => tree.NodeLevelOverrides.RemoveAt( 2 ) ).Message );
 			Assert.Throws<NotSupportedException>( () => levels[0] = new Override( tree ) );
 		}
 

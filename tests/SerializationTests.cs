@@ -69,22 +69,27 @@ namespace UltraWinTree.Tests
 		}
 
 		[Fact]
-		public void LevelOverridesAreRestoredAndBoundToATree()
+		public void LevelOverridesAreRestoredAndHandedToATree()
 		{
 			TestTree tree = new TestTree();
-			tree.NodeLevelOverrides[0].Sort = SortType.Ascending;
+			tree.NodeLevelOverrides[0].Sort = SortType.Descending;
 			tree.NodeLevelOverrides[1].NodeStyle = NodeStyle.CheckBox;
 			tree.NodeLevelOverrides[1].SelectedNodeAppearance.ForeColor = System.Drawing.Color.Green;
 
 			NodeLevelOverridesCollection restored = RoundTrip( tree.NodeLevelOverrides );
-			TestTree other = new TestTree();
-			restored.Initialize( other );
-
-			Assert.Equal( 2, restored.Count );
-			Assert.Equal( SortType.Ascending, restored[0].Sort );
-			Assert.Equal( NodeStyle.CheckBox, restored[1].NodeStyle );
 			Assert.Equal( System.Drawing.Color.Green, restored[1].SelectedNodeAppearance.ForeColor );
-			Assert.Same( other, restored[1].Control );
+
+			TestTree other = new TestTree();
+			UltraTreeNode a = other.Nodes.Add( "a", "A" );
+			other.Nodes.Add( "b", "B" );
+			UltraTreeNode a1 = a.Nodes.Add( "a1", "A1" );
+			a.Expanded = true;
+			for ( int i = 0; i < restored.Count; i++ )
+				other.NodeLevelOverrides[i].CopyFrom( restored[i] );
+
+			Assert.Equal( "B,A", TestTree.Texts( other.Nodes ) );
+			other.ClickAt( other.CenterOf( a1, typeof( NodeCheckBoxUIElement ) ) );
+			Assert.Equal( CheckState.Checked, a1.CheckedState );
 		}
 	}
 }

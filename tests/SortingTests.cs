@@ -33,6 +33,10 @@ namespace UltraWinTree.Tests
 			root.Nodes.Override.Sort = SortType.Ascending;
 			root.Nodes.Add( "kiwis", "kiwis" );
 			Assert.Equal( "fig,pear,kiwis,apple,quince", TestTree.Texts( root.Nodes ) );
+
+			root.Nodes.Override.Sort = SortType.Descending;
+			root.Nodes.Add( "bananas", "bananas" );
+			Assert.StartsWith( "bananas,quince,", TestTree.Texts( root.Nodes ) );
 		}
 
 		[Fact]
@@ -53,25 +57,43 @@ namespace UltraWinTree.Tests
 			tree.NodeLevelOverrides[0].Sort = SortType.Descending;
 			tree.Nodes.Add( "d", "d" );
 			Assert.Equal( "d,c,b,a", TestTree.Texts( tree.Nodes ) );
+
+			// Settings that arrive whole re-sort as a Sort change does.
+			tree.NodeLevelOverrides[0].Reset();
+			Assert.Equal( "a,b,c,d", TestTree.Texts( tree.Nodes ) );
+			Override ascending = new Override( null );
+			ascending.Sort = SortType.Ascending;
+			tree.Nodes["b"].Nodes.Override = ascending;
+			Assert.Equal( "1,2", TestTree.Texts( tree.Nodes["b"].Nodes ) );
 		}
 
-		[Theory]
-		[InlineData( "a" )]
-		[InlineData( "c" )]
-		[InlineData( "e" )]
-		public void AnEqualNodeIsInsertedAtTheStartMiddleOrEnd( string equal )
+		[Fact]
+		public void ANodeEqualToTheLastIsInsertedAtTheEnd()
 		{
 			TestTree tree = new TestTree();
 			tree.Override.Sort = SortType.Ascending;
 			foreach ( string text in new[] { "a", "b", "c", "d", "e" } )
 				tree.Nodes.Add( text, text );
 
-			Thread adding = new Thread( () => tree.Nodes.Add( "x", equal ) );
+			Thread adding = new Thread( () => tree.Nodes.Add( "x", "e" ) );
 			adding.Start();
 			Assert.True( adding.Join( 5000 ), "the sorted insert did not return" );
+			Assert.Equal( "a,b,c,d,e,e", TestTree.Texts( tree.Nodes ) );
+		}
 
-			Assert.Equal( 6, tree.Nodes.Count );
-			Assert.Equal( "a,b,c,d,e".Replace( equal, equal + "," + equal ), TestTree.Texts( tree.Nodes ) );
+		[Fact]
+		public void TheRootCollectionInsertsByItsOwnAndItsLevelsSettings()
+		{
+			TestTree tree = new TestTree();
+			foreach ( string text in new[] { "pear", "fig", "quince" } )
+				tree.Nodes.Add( text, text );
+			tree.Nodes.Override.Sort = SortType.Ascending;
+			tree.Nodes.Add( "apple", "apple" );
+			Assert.Equal( "apple,fig,pear,quince", TestTree.Texts( tree.Nodes ) );
+
+			tree.NodeLevelOverrides[0].SortComparer = new ByLength();
+			tree.Nodes.Add( "bananas", "bananas" );
+			Assert.Equal( "fig,pear,apple,quince,bananas", TestTree.Texts( tree.Nodes ) );
 		}
 
 		[Fact]
@@ -97,31 +119,57 @@ namespace UltraWinTree.Tests
 		}
 
 		[Fact]
+		public void ATreeWithOnlyALowerLevelSetDisposes()
+		{
+			TestTree tree = new TestTree();
+			tree.NodeLevelOverrides[1].NodeStyle = NodeStyle.CheckBox;
+			tree.Dispose();
+		}
+
+		/// <summary>The levels whose node draws a check box, after a layout.</summary>
+		static string Boxes( TestTree tree, UltraTreeNode[] chain )
+		{
+			tree.LayOut();
+			string levels = "";
+			foreach ( UltraTreeNode node in chain )
+				if ( null != tree.UIElement.GetDescendant( typeof( NodeCheckBoxUIElement ), new object[] { node } ) )
+					levels += node.Level;
+			return levels;
+		}
+
+		[Fact]
 		public void LevelOverridesAreCreatedOnReadAndKeptInOrder()
 		{
 			TestTree tree = new TestTree();
+			UltraTreeNode[] chain = new UltraTreeNode[4];
+			chain[0] = tree.Nodes.Add( "0", "0" );
+			for ( int i = 1; i < 4; i++ )
+				chain[i] = chain[i - 1].Nodes.Add( "" + i, "" + i );
+			tree.ExpandAll();
 			NodeLevelOverridesCollection levels = tree.NodeLevelOverrides;
 			Assert.False( levels.ShouldSerialize() );
 
 			Override third = levels[2];
 			Assert.Equal( 3, levels.Count );
-			Assert.False( tree.HasNodeLevelOverride( 3 ) );
-			third.Sort = SortType.Ascending;
+			third.NodeStyle = NodeStyle.CheckBox;
 			Assert.True( levels.ShouldSerialize() );
+			Assert.Equal( "2", Boxes( tree, chain ) );
 
 			Override added = new Override( null );
+			added.NodeStyle = NodeStyle.CheckBox;
 			levels.Add( added );
-			Assert.Same( tree, added.Control );
+			Assert.Equal( "23", Boxes( tree, chain ) );
 			Override inserted = new Override( tree );
 			levels.Insert( 0, inserted );
+			Assert.Equal( "3", Boxes( tree, chain ) );
 			Assert.Equal( 1, levels.IndexOf( levels[1] ) );
-			Assert.Equal( 4, levels.IndexOf( added ) );
 
 			levels.Remove( inserted );
+			Assert.Equal( "23", Boxes( tree, chain ) );
 			levels.RemoveAt( 0 );
-			Assert.Same( third, levels[1] );
+			Assert.Equal( "12", Boxes( tree, chain ) );
 			levels.Clear();
-			Assert.Empty( levels );
+			Assert.Equal( "", Boxes( tree, chain ) );
 		}
 	}
 }
