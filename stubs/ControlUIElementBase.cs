@@ -113,6 +113,7 @@ namespace Infragistics.Win
 	{
 		internal Control control;
 		private UIElement hotElement;
+		private object hotContext;
 		private UIElement captureElement;
 		private UIElement mouseDownElement;
 		private bool panning;
@@ -293,6 +294,10 @@ namespace Infragistics.Win
 
 		private void OnControlMouseLeave( object sender, EventArgs e )
 		{
+			// A window over the control, such as a tip, takes the pointer without it leaving.
+			if ( this.control.ClientRectangle.Contains( this.control.PointToClient( Control.MousePosition ) ) )
+				return;
+
 			this.SetHotElement( null );
 		}
 
@@ -357,14 +362,24 @@ namespace Infragistics.Win
 
 		/// <summary>
 		/// Sends OnMouseLeave to the elements that the mouse left and OnMouseEnter to those it entered.
+		/// An element laid out again for another object, as rows are after a scroll, is left in full.
 		/// </summary>
 		private void SetHotElement( UIElement element )
 		{
+			if ( null != this.hotElement && this.hotContext != this.hotElement.GetContext( typeof( object ) ) )
+			{
+				for ( UIElement left = this.hotElement; null != left; left = left.Parent )
+					left.OnMouseLeave();
+
+				this.hotElement = null;
+			}
+
 			if ( element == this.hotElement )
 				return;
 
 			UIElement old = this.hotElement;
 			this.hotElement = element;
+			this.hotContext = null == element ? null : element.GetContext( typeof( object ) );
 
 			for ( UIElement left = old; null != left && !IsSelfOrAncestor( left, element ); left = left.Parent )
 				left.OnMouseLeave();

@@ -228,5 +228,42 @@ namespace UltraWinTree.Tests
 			Assert.True( t.BeginEdit() );
 			Assert.False( TextElement( fruit ).ToolTipEnabled );
 		}
+
+		[Fact]
+		public void KeepsTheTipAndTheHotNodeWhileTheTipTakesTheRestingMouse()
+		{
+			Form form = new Form { StartPosition = FormStartPosition.Manual, Location = Point.Empty };
+			form.Controls.Add( t );
+			t.Override.HotTracking = DefaultableBoolean.True;
+			pear.Text = "Pear, a name too long for the tree";
+			form.Show();
+			UltraTreeNode hotOnLeave = fruit;
+			// Mono's tip is a window under the mouse: the tree hears a leave while the mouse rests on
+			// it. The form hides on the first leave, as the leaves would not end before the mend.
+			t.MouseLeave += ( s, e ) => { hotOnLeave = t.HotTrackingNode; form.Hide(); };
+
+			Cursor.Position = t.PointToScreen( t.TextOf( pear ) );
+			for ( int i = 0; i < 500 && form.Visible; i++ )
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep( 10 );
+			}
+			Assert.Same( pear, hotOnLeave );
+		}
+
+		[Fact]
+		public void HotTracksTheNodeUnderTheMouseAfterTheRowsMove()
+		{
+			t.Override.HotTracking = DefaultableBoolean.True;
+			for ( int i = 0; i < 20; i++ )
+				t.Nodes.Add( "n" + i, "Node " + i );
+			Point at = t.TextOf( fruit );
+
+			t.MoveTo( at );
+			t.Wheel( -120 );
+			t.MoveTo( at + new Size( 2, 0 ) );
+			Assert.Same( t.TopNode, t.HotTrackingNode );
+			Assert.NotSame( fruit, t.TopNode );
+		}
 	}
 }
