@@ -128,8 +128,6 @@ namespace Infragistics.Win.UltraWinTree
 
 			this.host.OnScroll( type, e, ref position );
 
-			e.NewValue = position;
-
 			if ( ScrollBarType.vertical == type )
 				this.verticalScroll.Value = position;
 			else

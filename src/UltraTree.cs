@@ -1197,8 +1197,8 @@ namespace Infragistics.Win.UltraWinTree
 			int rows = -e.Delta / 120 * SystemInformation.MouseWheelScrollLines;
 
 			if ( 0 != rows && !this.AllVisibleAreNodesInView )
-				this.scrollbarControl.ProcessScroll( new ScrollEventArgs(
-					rows > 0 ? ScrollEventType.SmallIncrement : ScrollEventType.SmallDecrement, this.TopIndex + rows ) );
+				this.scrollbarControl.ProcessScroll( new ScrollEventArgs( rows > 0 ? ScrollEventType.SmallIncrement : ScrollEventType.SmallDecrement,
+					this.TopIndex, this.TopIndex + rows, ScrollOrientation.VerticalScroll ) );
 		}
 
 		void IScrollbarHost.InitializeScrollbars()
@@ -1273,7 +1273,7 @@ namespace Infragistics.Win.UltraWinTree
 		}
 
 		/// <summary>
-		/// Moves the top node, or the horizontal offset, and raises Scroll.
+		/// Moves the top node, or the horizontal offset, and raises Scroll with the position applied.
 		/// </summary>
 		void IScrollbarHost.OnScroll( ScrollBarType type, ScrollEventArgs e, ref int newScrollPosition )
 		{
@@ -1287,6 +1287,7 @@ namespace Infragistics.Win.UltraWinTree
 					this.topNode = (UltraTreeNode)visibleNodes[ newScrollPosition ];
 			}
 
+			e.NewValue = newScrollPosition;
 			this.uiElement.DirtyChildElements();
 			this.SendEvent( TreeEventIds.Scroll, new TreeScrollEventArgs( type, e ) );
 		}

@@ -31,6 +31,8 @@ namespace Infragistics.Win.UltraWinTree
 		[NonSerialized]
 		private int textWidth = -1;
 		[NonSerialized]
+		private AppearanceData textFontData;
+		[NonSerialized]
 		private Rectangle textRectangle = Rectangle.Empty;
 		[NonSerialized]
 		private bool okToStartTimer = false;
@@ -1044,18 +1046,23 @@ namespace Infragistics.Win.UltraWinTree
 		}
 
 		/// <summary>
-		/// The width of the text in the node's font, measured again after RecalcSize.
+		/// The width of the text in the node's font, measured again after RecalcSize and when the
+		/// node's state (active, selected, hot tracking, expanded) gives it another font.
 		/// </summary>
 		[ Browsable( false ) ]
 		public int TextWidth
 		{
 			get
 			{
-				if ( this.textWidth < 0 && null != this.control )
-				{
-					AppearanceData appearance = new AppearanceData();
-					AppearancePropFlags flags = AppearancePropFlags.FontData;
+				AppearanceData appearance = new AppearanceData();
+				AppearancePropFlags flags = AppearancePropFlags.FontData;
+
+				if ( null != this.control )
 					this.ResolveAppearance( ref appearance, ref flags );
+
+				if ( null != this.control && ( this.textWidth < 0 || !appearance.Equals( this.textFontData ) ) )
+				{
+					this.textFontData = appearance;
 
 					Font font = appearance.CreateFont( this.control.Font );
 

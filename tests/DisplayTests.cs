@@ -184,6 +184,11 @@ namespace UltraWinTree.Tests
 		[Fact]
 		public void MeasuresTextAgainWhenItsFontChangesAndCutsItAtTheRightEdge()
 		{
+			int plumText = RectOf( plum, typeof( NodeTextUIElement ) ).Width;
+			t.Override.ActiveNodeAppearance.FontBold = DefaultableBoolean.True;
+			t.ClickAt( t.TextOf( plum ) );
+			Assert.True( RectOf( plum, typeof( NodeTextUIElement ) ).Width > plumText );
+
 			int fruitWidth = fruit.TextWidth, pearWidth = pear.TextWidth;
 
 			fruit.Nodes.Override.NodeAppearance.FontSize = 20;

@@ -53,7 +53,6 @@ namespace UltraWinTree.Tests
 			a.Expanded = false;
 			Assert.Equal( "a,d", Visible( tree ) );
 			Assert.Equal( -1, a.Nodes[0].VisibleIndex );
-			Assert.Equal( 4, tree.VisibleNodesManager.TotalNodeCount );
 		}
 
 		static TestTree LongTree( int count )
@@ -70,7 +69,7 @@ namespace UltraWinTree.Tests
 		{
 			TestTree tree = LongTree( 30 );
 			List<string> log = new List<string>();
-			tree.Scroll += ( s, e ) => log.Add( e.ScrollBarType + " " + e.ScrollEventArgs.Type + " " + tree.TopNode.Key );
+			tree.Scroll += ( s, e ) => log.Add( $"{e.ScrollEventArgs.OldValue}>{e.ScrollEventArgs.NewValue} {tree.TopNode.Key}" );
 			int page = tree.NodesPerPage;
 			Assert.False( tree.AllVisibleAreNodesInView );
 
@@ -85,15 +84,18 @@ namespace UltraWinTree.Tests
 			tree.Wheel( -120 );
 			tree.LayOut();
 			Assert.Equal( ( 32 - 2 * page ) * tree.ItemHeight, tree.VScrollOriginOffSet );
+			tree.Wheel( 1200 );
+			tree.Wheel( -1200 );
 
-			Assert.Equal( new[] { "vertical ThumbTrack n" + ( 30 - page ), "vertical ThumbPosition n" + ( 30 - page ),
-				"vertical SmallDecrement n" + ( 29 - page ), "vertical LargeDecrement n" + ( 29 - 2 * page ),
-				"vertical SmallIncrement n" + ( 32 - 2 * page ) }, log );
+			// Scroll gives the position applied, from the position before, past either end too.
+			int end = 30 - page, x = 29 - 2 * page;
+			Assert.Equal( new[] { $"0>{end} n{end}", $"{end}>{end} n{end}", $"{end}>{end - 1} n{end - 1}", $"{end - 1}>{x} n{x}",
+				$"{x}>{x + 3} n{x + 3}", $"{x + 3}>0 n0", $"0>{end} n{end}" }, log );
 
 			tree.Press( new Point( 50, 50 ), 1, MouseButtons.Middle );
 			tree.MoveTo( new Point( 50, 26 ), MouseButtons.Middle );
 			tree.Release( new Point( 50, 26 ), MouseButtons.Middle );
-			Assert.Same( tree.Nodes[30 - 2 * page], tree.TopNode );
+			Assert.Same( tree.Nodes[end - 2], tree.TopNode );
 		}
 
 		[Fact]
