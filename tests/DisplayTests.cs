@@ -237,7 +237,7 @@ namespace UltraWinTree.Tests
 		[Fact]
 		public void KeepsTheTipAndTheHotNodeWhileTheTipTakesTheRestingMouse()
 		{
-			Form form = new Form { StartPosition = FormStartPosition.Manual, Location = Point.Empty };
+			using Form form = new Form { StartPosition = FormStartPosition.Manual, Location = Point.Empty };
 			form.Controls.Add( t );
 			t.Override.HotTracking = DefaultableBoolean.True;
 			pear.Text = "Pear, a name too long for the tree";
