@@ -240,9 +240,7 @@ namespace Infragistics.Win.UltraWinTree
 		/// <param name="index"></param>
 		public void RemoveAt( int index )
 		{
-			// index equal to Count passes this check. The indexer then creates a new item at that
-			// position, which is removed again straight away.
-			if ( index > this.Count || index < 0 )
+			if ( index >= this.Count || index < 0 )
 				throw new ArgumentException( Shared.SR.GetString("LE_ArgumentException_3") );
 
 			Override node = this[index];
@@ -416,8 +414,8 @@ namespace Infragistics.Win.UltraWinTree
 			for ( int i = 0; i < this.Count; i++ )
 			{
 				this[i].Initialize( treeControl );
-				// The handler is attached again here. Items that already had one hooked when they
-				// were added will then hold it twice.
+				// Items hooked when they were added are unhooked first, so each holds the handler once.
+				this[i].SubObjectPropChanged -= this.SubObjectPropChangeHandler;
 				this[i].SubObjectPropChanged += this.SubObjectPropChangeHandler;
 			}
 		}

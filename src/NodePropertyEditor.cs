@@ -411,6 +411,7 @@ namespace Infragistics.Win.UltraWinTree
 			UltraTreeNode node = this.ultraTree1.ActiveNode;
 			NodePropertyDialog npd = new NodePropertyDialog( ref node );
 			npd.ShowDialog( this );
+			npd.Dispose();
 		}
 
 		/// <summary>

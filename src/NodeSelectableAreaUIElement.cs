@@ -300,8 +300,8 @@ namespace Infragistics.Win.UltraWinTree
 		/// <returns></returns>
 		public Image GetImage( object image )
 		{
-			// Accepts an Image directly, otherwise treats the value as an index into the tree's
-			// ImageList. A value that fails the cast or is out of range is ignored, giving null.
+			// Accepts an Image directly, otherwise treats the value as a key or an index into the
+			// tree's ImageList. A value that fails the cast or is out of range is ignored, giving null.
 			if ( null == image )
 				return null;
 
@@ -317,7 +317,10 @@ namespace Infragistics.Win.UltraWinTree
 			{
 				try
 				{
-					globalImage = imageList.Images[ (int)image ];
+					if ( image is string )
+						globalImage = imageList.Images[ (string)image ];
+					else
+						globalImage = imageList.Images[ (int)image ];
 				}
 				catch
 				{

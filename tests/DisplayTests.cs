@@ -146,6 +146,15 @@ namespace UltraWinTree.Tests
 			Assert.Equal( new[] { 1, 1, 1, 0 }, reds() );
 		}
 
+		[Fact]
+		public void DrawsALeftImageGivenByItsImageListKey()
+		{
+			t.ImageList.Images.Add( "red", Solid( Color.Red ) );
+			plum.LeftImages[0] = "red";
+			Rectangle image = RectOf( plum, typeof( ImageUIElement ) );
+			Assert.Equal( Color.Red.ToArgb(), Pixel( image.X + 8, image.Y + 8 ).ToArgb() );
+		}
+
 		static (Color fore, Color back) Resolve( UltraTreeNode n )
 		{
 			AppearanceData a = new AppearanceData();
