@@ -32,23 +32,23 @@ namespace Infragistics.Win.UltraWinTree
 
 
 		private Infragistics.Win.UltraWinTree.UltraTree ultraTree1;
-		private System.Windows.Forms.Button button1;
-		private System.Windows.Forms.Button button2;
-		private System.Windows.Forms.Button button3;
-		private System.Windows.Forms.Button button4;
+		private System.Windows.Forms.Button addRootButton;
+		private System.Windows.Forms.Button addChildButton;
+		private System.Windows.Forms.Button deleteButton;
+		private System.Windows.Forms.Button editButton;
 		private System.Windows.Forms.Button Cancel;
 		private System.Windows.Forms.Button OK;
-		private System.Windows.Forms.TextBox textBox1;
-		private System.Windows.Forms.Label label1;
-		private System.Windows.Forms.Label label2;
+		private System.Windows.Forms.TextBox nodeTextBox;
+		private System.Windows.Forms.Label activeNodeLabel;
+		private System.Windows.Forms.Label nodeTextLabel;
 		private System.Drawing.Size OriginalSize;
 		private System.Drawing.Size LastSize;
-		private System.Windows.Forms.Button button5;
-		private System.Windows.Forms.Button button6;
+		private System.Windows.Forms.Button clearButton;
+		private System.Windows.Forms.Button addSiblingButton;
 		private UltraTree m_ultraTreeView = null;
 
 		private bool m_ignoreTextUpdate = false;
-		private bool m_bFirstActivation = false;
+		private bool m_firstActivationDone = false;
 
 		private System.ComponentModel.Container components = null;
 
@@ -57,16 +57,16 @@ namespace Infragistics.Win.UltraWinTree
 			this.InitializeComponent();
 
 			// localize UI text
-			this.label1.Text = Shared.SR.GetString("SelNodeEdit");
-			this.label2.Text = Shared.SR.GetString("SelNodeLabel");
+			this.activeNodeLabel.Text = Shared.SR.GetString("SelNodeEdit");
+			this.nodeTextLabel.Text = Shared.SR.GetString("SelNodeLabel");
 			this.Cancel.Text = Shared.SR.GetString("NodePropertyCancel");
 			this.OK.Text = Shared.SR.GetString("NodePropertyOK");
-			this.button4.Text = Shared.SR.GetString("NodePropEdit");
-			this.button1.Text = Shared.SR.GetString("NodePropAddRoot");
-			this.button2.Text = Shared.SR.GetString("NodePropAddChild");
-			this.button3.Text = Shared.SR.GetString("NodeEditDelete");
-			this.button5.Text = Shared.SR.GetString("NodeEditClear");
-			this.button6.Text = Shared.SR.GetString("NodePropAddSibling");
+			this.editButton.Text = Shared.SR.GetString("NodePropEdit");
+			this.addRootButton.Text = Shared.SR.GetString("NodePropAddRoot");
+			this.addChildButton.Text = Shared.SR.GetString("NodePropAddChild");
+			this.deleteButton.Text = Shared.SR.GetString("NodeEditDelete");
+			this.clearButton.Text = Shared.SR.GetString("NodeEditClear");
+			this.addSiblingButton.Text = Shared.SR.GetString("NodePropAddSibling");
 			this.Text = Shared.SR.GetString("NodeEditorTitle");
 
 			this.m_ultraTreeView = treeView;
@@ -77,7 +77,7 @@ namespace Infragistics.Win.UltraWinTree
 			// Just do a soft copy of the tree
 			ultraTree1.SoftCopy( treeView );
 
-			this.label1.BackColor = this.label2.BackColor = System.Drawing.Color.Transparent;
+			this.activeNodeLabel.BackColor = this.nodeTextLabel.BackColor = System.Drawing.Color.Transparent;
 
 			this.AcceptButton = this.OK;
 			this.CancelButton = this.Cancel;
@@ -85,29 +85,29 @@ namespace Infragistics.Win.UltraWinTree
 		private void InitializeComponent()
 		{
 			this.ultraTree1 = new Infragistics.Win.UltraWinTree.UltraTree();
-			this.label1 = new System.Windows.Forms.Label();
-			this.label2 = new System.Windows.Forms.Label();
+			this.activeNodeLabel = new System.Windows.Forms.Label();
+			this.nodeTextLabel = new System.Windows.Forms.Label();
 			this.Cancel = new System.Windows.Forms.Button();
 			this.OK = new System.Windows.Forms.Button();
-			this.textBox1 = new System.Windows.Forms.TextBox();
-			this.button4 = new System.Windows.Forms.Button();
-			this.button1 = new System.Windows.Forms.Button();
-			this.button2 = new System.Windows.Forms.Button();
-			this.button3 = new System.Windows.Forms.Button();
-			this.button5 = new System.Windows.Forms.Button();
-			this.button6 = new System.Windows.Forms.Button();
+			this.nodeTextBox = new System.Windows.Forms.TextBox();
+			this.editButton = new System.Windows.Forms.Button();
+			this.addRootButton = new System.Windows.Forms.Button();
+			this.addChildButton = new System.Windows.Forms.Button();
+			this.deleteButton = new System.Windows.Forms.Button();
+			this.clearButton = new System.Windows.Forms.Button();
+			this.addSiblingButton = new System.Windows.Forms.Button();
 			this.SuspendLayout();
 			// 
-			// label1
+			// activeNodeLabel
 			// 
-			this.label1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+			this.activeNodeLabel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
 				| System.Windows.Forms.AnchorStyles.Right)));
-			this.label1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-			this.label1.Location = new System.Drawing.Point(16, 16);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(472, 16);
-			this.label1.TabIndex = 0;
-			this.label1.Text = "Select node to edit:";
+			this.activeNodeLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+			this.activeNodeLabel.Location = new System.Drawing.Point(16, 16);
+			this.activeNodeLabel.Name = "activeNodeLabel";
+			this.activeNodeLabel.Size = new System.Drawing.Size(472, 16);
+			this.activeNodeLabel.TabIndex = 0;
+			this.activeNodeLabel.Text = "Select node to edit:";
 			// 
 			// ultraTree1
 			// 
@@ -120,15 +120,15 @@ namespace Infragistics.Win.UltraWinTree
 			this.ultraTree1.AfterLabelEdit += new Infragistics.Win.UltraWinTree.AfterNodeChangedEventHandler(this.ultraTree1_AfterLabelEdit);
 			this.Controls.Add(this.ultraTree1);
 			// 
-			// label2
+			// nodeTextLabel
 			// 
-			this.label2.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+			this.nodeTextLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
 				| System.Windows.Forms.AnchorStyles.Right));
-			this.label2.Location = new System.Drawing.Point(16, 247);
-			this.label2.Name = "label2";
-			this.label2.Size = new System.Drawing.Size(472, 16);
-			this.label2.TabIndex = 8;
-			this.label2.Text = "Label2";
+			this.nodeTextLabel.Location = new System.Drawing.Point(16, 247);
+			this.nodeTextLabel.Name = "nodeTextLabel";
+			this.nodeTextLabel.Size = new System.Drawing.Size(472, 16);
+			this.nodeTextLabel.TabIndex = 8;
+			this.nodeTextLabel.Text = "Label2";
 			// 
 			// Cancel
 			// 
@@ -147,74 +147,74 @@ namespace Infragistics.Win.UltraWinTree
 			this.OK.Text = "OK";
 			this.OK.Click += new System.EventHandler(this.OK_Click);
 			// 
-			// textBox1
+			// nodeTextBox
 			// 
-			this.textBox1.Location = new System.Drawing.Point(16, 263);
-			this.textBox1.Name = "textBox1";
-			this.textBox1.Size = new System.Drawing.Size(472, 20);
-			this.textBox1.TabIndex = 9;
-			this.textBox1.Text = "";
-			this.textBox1.TextChanged += new System.EventHandler(this.textBox1_TextChanged);
+			this.nodeTextBox.Location = new System.Drawing.Point(16, 263);
+			this.nodeTextBox.Name = "nodeTextBox";
+			this.nodeTextBox.Size = new System.Drawing.Size(472, 20);
+			this.nodeTextBox.TabIndex = 9;
+			this.nodeTextBox.Text = "";
+			this.nodeTextBox.TextChanged += new System.EventHandler(this.nodeTextBox_TextChanged);
 			// 
-			// button4
+			// editButton
 			// 
-			this.button4.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
-			this.button4.Location = new System.Drawing.Point(336, 208);
-			this.button4.Name = "button4";
-			this.button4.Size = new System.Drawing.Size(76, 26);
-			this.button4.TabIndex = 6;
-			this.button4.Text = "Edit";
-			this.button4.Click += new System.EventHandler(this.button4_Click);
+			this.editButton.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			this.editButton.Location = new System.Drawing.Point(336, 208);
+			this.editButton.Name = "editButton";
+			this.editButton.Size = new System.Drawing.Size(76, 26);
+			this.editButton.TabIndex = 6;
+			this.editButton.Text = "Edit";
+			this.editButton.Click += new System.EventHandler(this.editButton_Click);
 			// 
-			// button1
+			// addRootButton
 			// 
-			this.button1.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
-			this.button1.Location = new System.Drawing.Point(16, 208);
-			this.button1.Name = "button1";
-			this.button1.Size = new System.Drawing.Size(76, 26);
-			this.button1.TabIndex = 2;
-			this.button1.Text = "Add Root";
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+			this.addRootButton.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			this.addRootButton.Location = new System.Drawing.Point(16, 208);
+			this.addRootButton.Name = "addRootButton";
+			this.addRootButton.Size = new System.Drawing.Size(76, 26);
+			this.addRootButton.TabIndex = 2;
+			this.addRootButton.Text = "Add Root";
+			this.addRootButton.Click += new System.EventHandler(this.addRootButton_Click);
 			// 
-			// button2
+			// addChildButton
 			// 
-			this.button2.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
-			this.button2.Location = new System.Drawing.Point(96, 208);
-			this.button2.Name = "button2";
-			this.button2.Size = new System.Drawing.Size(76, 26);
-			this.button2.TabIndex = 3;
-			this.button2.Text = "Add Child";
-			this.button2.Click += new System.EventHandler(this.button2_Click);
+			this.addChildButton.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			this.addChildButton.Location = new System.Drawing.Point(96, 208);
+			this.addChildButton.Name = "addChildButton";
+			this.addChildButton.Size = new System.Drawing.Size(76, 26);
+			this.addChildButton.TabIndex = 3;
+			this.addChildButton.Text = "Add Child";
+			this.addChildButton.Click += new System.EventHandler(this.addChildButton_Click);
 			// 
-			// button3
+			// deleteButton
 			// 
-			this.button3.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
-			this.button3.Location = new System.Drawing.Point(256, 208);
-			this.button3.Name = "button3";
-			this.button3.Size = new System.Drawing.Size(76, 26);
-			this.button3.TabIndex = 5;
-			this.button3.Text = "Delete";
-			this.button3.Click += new System.EventHandler(this.DeleteNode_OnClick);
+			this.deleteButton.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			this.deleteButton.Location = new System.Drawing.Point(256, 208);
+			this.deleteButton.Name = "deleteButton";
+			this.deleteButton.Size = new System.Drawing.Size(76, 26);
+			this.deleteButton.TabIndex = 5;
+			this.deleteButton.Text = "Delete";
+			this.deleteButton.Click += new System.EventHandler(this.DeleteNode_OnClick);
 			// 
-			// button5
+			// clearButton
 			// 
-			this.button5.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
-			this.button5.Location = new System.Drawing.Point(416, 208);
-			this.button5.Name = "button5";
-			this.button5.Size = new System.Drawing.Size(76, 26);
-			this.button5.TabIndex = 7;
-			this.button5.Text = "Clear";
-			this.button5.Click += new System.EventHandler(this.button5_Click);
+			this.clearButton.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			this.clearButton.Location = new System.Drawing.Point(416, 208);
+			this.clearButton.Name = "clearButton";
+			this.clearButton.Size = new System.Drawing.Size(76, 26);
+			this.clearButton.TabIndex = 7;
+			this.clearButton.Text = "Clear";
+			this.clearButton.Click += new System.EventHandler(this.clearButton_Click);
 			// 
-			// button6
+			// addSiblingButton
 			// 
-			this.button6.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
-			this.button6.Location = new System.Drawing.Point(176, 208);
-			this.button6.Name = "button6";
-			this.button6.Size = new System.Drawing.Size(76, 26);
-			this.button6.TabIndex = 4;
-			this.button6.Text = "Add Sibling";
-			this.button6.Click += new System.EventHandler(this.button6_Click);
+			this.addSiblingButton.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			this.addSiblingButton.Location = new System.Drawing.Point(176, 208);
+			this.addSiblingButton.Name = "addSiblingButton";
+			this.addSiblingButton.Size = new System.Drawing.Size(76, 26);
+			this.addSiblingButton.TabIndex = 4;
+			this.addSiblingButton.Text = "Add Sibling";
+			this.addSiblingButton.Click += new System.EventHandler(this.addSiblingButton_Click);
 			// 
 			// NodePropertyEditor
 			// 
@@ -224,17 +224,17 @@ namespace Infragistics.Win.UltraWinTree
 			this.ClientSize = new System.Drawing.Size(500, 344);
 			this.ControlBox = false;
 			this.Controls.AddRange(new System.Windows.Forms.Control[] {
-																		  this.button6,
-																		  this.button5,
-																		  this.label2,
-																		  this.button4,
+																		  this.addSiblingButton,
+																		  this.clearButton,
+																		  this.nodeTextLabel,
+																		  this.editButton,
 																		  this.Cancel,
 																		  this.OK,
-																		  this.label1,
-																		  this.textBox1,
-																		  this.button3,
-																		  this.button2,
-																		  this.button1});
+																		  this.activeNodeLabel,
+																		  this.nodeTextBox,
+																		  this.deleteButton,
+																		  this.addChildButton,
+																		  this.addRootButton});
 			this.Name = "NodePropertyEditor";
 			this.Text = "UltraWinTreeView Node Editor";
 			this.Resize += new System.EventHandler(this.NodePropertyEditor_Resize);
@@ -251,14 +251,14 @@ namespace Infragistics.Win.UltraWinTree
 		/// </summary>
 		private void DeleteNode_OnClick(object sender, EventArgs e)
 		{		
-            UltraTreeNode unode = this.ultraTree1.ActiveNode;
-            UltraTreeNode nextNode = unode.GetSibling(NodePosition.Next);
+            UltraTreeNode node = this.ultraTree1.ActiveNode;
+            UltraTreeNode nextNode = node.GetSibling(NodePosition.Next);
             if( nextNode == null )
-                    nextNode = unode.GetSibling(NodePosition.Previous);
+                    nextNode = node.GetSibling(NodePosition.Previous);
             if( nextNode == null )
-                nextNode = unode.Parent;
-            if(unode != null)
-                unode.Remove();                
+                nextNode = node.Parent;
+            if(node != null)
+                node.Remove();                
 
 			// Once the last node is gone, everything except Add Root is disabled and the text box
 			// is cleared, so no action can run against a missing active node.
@@ -274,61 +274,61 @@ namespace Infragistics.Win.UltraWinTree
 			}
 		}
 
-		private void button2_Click(object sender, EventArgs e)
+		private void addChildButton_Click(object sender, EventArgs e)
 		{
-			UltraTreeNode unode = this.ultraTree1.ActiveNode;
-			if( unode != null)
+			UltraTreeNode node = this.ultraTree1.ActiveNode;
+			if( node != null)
 			{
-				UltraTreeNode newNode = unode.Nodes.Add();
+				UltraTreeNode newNode = node.Nodes.Add();
 				newNode.BringIntoView();		
 				ultraTree1.SetSelected(newNode, true, true );
-				this.textBox1.Focus();
-				this.textBox1.Text = newNode.Text;
-				this.textBox1.SelectAll();
+				this.nodeTextBox.Focus();
+				this.nodeTextBox.Text = newNode.Text;
+				this.nodeTextBox.SelectAll();
 			}
 		}
 
-		private void button1_Click(object sender, EventArgs e)
+		private void addRootButton_Click(object sender, EventArgs e)
 		{
 			TreeNodesCollection treeNodes = this.ultraTree1.Nodes;
 			treeNodes.Add();
 
 			// Adding a root after the tree was emptied brings the disabled editing controls back.
-			if(this.ultraTree1.ActiveNode != null && !this.textBox1.Enabled)
+			if(this.ultraTree1.ActiveNode != null && !this.nodeTextBox.Enabled)
 				EnableControls(true);
 
 
 			// Add appends, so the new root is always the last entry in the collection.
 			treeNodes[treeNodes.Count - 1].BringIntoView();	
 			ultraTree1.SetSelected(treeNodes[treeNodes.Count - 1], true, true );
-			this.textBox1.Focus();
-			this.textBox1.Text = treeNodes[treeNodes.Count - 1].Text;
-			this.textBox1.SelectAll();
+			this.nodeTextBox.Focus();
+			this.nodeTextBox.Text = treeNodes[treeNodes.Count - 1].Text;
+			this.nodeTextBox.SelectAll();
 		}
 
 		/// <summary>
 		/// The guard flag is set around the write so the label-edit handler does not push the node
 		/// text back into this text box while it is being typed in.
 		/// </summary>
-		private void textBox1_TextChanged(object sender, EventArgs e)
+		private void nodeTextBox_TextChanged(object sender, EventArgs e)
 		{
 			UltraTreeNode node = this.ultraTree1.ActiveNode;
 			if( node != null)
 			{
 				m_ignoreTextUpdate = true;
-				node.Text = this.textBox1.Text;
+				node.Text = this.nodeTextBox.Text;
 				m_ignoreTextUpdate = false;
 			}
 		}
 
 		private void treeView1_AfterSelect(object sender, TreeViewEventArgs e)
 		{
-			this.textBox1.Text = e.Node.Text;
+			this.nodeTextBox.Text = e.Node.Text;
 		}
 
 		private void treeView1_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
 		{
-			this.textBox1.Text = e.Label;
+			this.nodeTextBox.Text = e.Label;
 			System.Windows.Forms.MessageBox.Show(this, "Node Label changed");
 		}
 
@@ -354,20 +354,20 @@ namespace Infragistics.Win.UltraWinTree
 
 			this.OK.Location += delta;
 			this.Cancel.Location += delta;
-			this.textBox1.Width += delta.Width;
+			this.nodeTextBox.Width += delta.Width;
 			this.ultraTree1.Width += delta.Width;
 			this.ultraTree1.Height  += delta.Height;
 			// From here on only the vertical change is applied, which keeps the left-aligned
 			// controls pinned to the left edge.
 			delta.Width = 0;
-			this.button1.Location += delta;
-			this.button2.Location += delta;
-			this.button3.Location += delta;
-			this.button4.Location += delta;
-			this.button5.Location += delta;
-			this.button6.Location += delta;
-			this.textBox1.Location += delta;
-			this.label2.Location += delta;
+			this.addRootButton.Location += delta;
+			this.addChildButton.Location += delta;
+			this.deleteButton.Location += delta;
+			this.editButton.Location += delta;
+			this.clearButton.Location += delta;
+			this.addSiblingButton.Location += delta;
+			this.nodeTextBox.Location += delta;
+			this.nodeTextLabel.Location += delta;
 
 			// The size is recorded after each pass so the next delta counts only the new change.
 			this.LastSize.Height = this.Height;
@@ -387,31 +387,31 @@ namespace Infragistics.Win.UltraWinTree
 		}
 		private void EnableControls(bool enable)
 		{
-			this.button2.Enabled = enable;
-			this.button3.Enabled = enable;
-			this.button4.Enabled = enable;
-			this.button5.Enabled = enable;
-			this.button6.Enabled = enable;
+			this.addChildButton.Enabled = enable;
+			this.deleteButton.Enabled = enable;
+			this.editButton.Enabled = enable;
+			this.clearButton.Enabled = enable;
+			this.addSiblingButton.Enabled = enable;
 
 
 			if(!enable)
 			{
-				this.textBox1.Text = "";
+				this.nodeTextBox.Text = "";
 			}
 		
-			this.textBox1.Enabled = enable;
+			this.nodeTextBox.Enabled = enable;
 
 			return;
 
 		}
 
 		// enable the node editing when the node edit button is clicked
-		private void button4_Click(object sender, EventArgs e)
+		private void editButton_Click(object sender, EventArgs e)
 		{
 			UltraTreeNode node = this.ultraTree1.ActiveNode;
-			NodePropertyDialog npd = new NodePropertyDialog( ref node );
-			npd.ShowDialog( this );
-			npd.Dispose();
+			NodePropertyDialog dialog = new NodePropertyDialog( ref node );
+			dialog.ShowDialog( this );
+			dialog.Dispose();
 		}
 
 		/// <summary>
@@ -430,16 +430,16 @@ namespace Infragistics.Win.UltraWinTree
 
 		private void ultraTree1_AfterCollapse(object sender, NodeEventArgs e)
 		{
-			this.textBox1.Text = ((UltraTree)sender).ActiveNode.Text;
+			this.nodeTextBox.Text = ((UltraTree)sender).ActiveNode.Text;
 		}
 
 		private void ultraTree1_AfterLabelEdit(object sender, NodeEventArgs e)
 		{
 			if(!m_ignoreTextUpdate)
-				this.textBox1.Text = e.TreeNode.Text;
+				this.nodeTextBox.Text = e.TreeNode.Text;
 		}
 
-		private void textBox1_Leave(object sender, EventArgs e)
+		private void nodeTextBox_Leave(object sender, EventArgs e)
 		{
 		}
 
@@ -464,7 +464,7 @@ namespace Infragistics.Win.UltraWinTree
 		/// </summary>
 		private void NodePropertyEditor_Activated(object sender, EventArgs e)
 		{
-			if(this.m_bFirstActivation)
+			if(this.m_firstActivationDone)
 				return;
 
 			this.ultraTree1.Override.SelectionType = SelectType.Single;
@@ -475,9 +475,9 @@ namespace Infragistics.Win.UltraWinTree
 
 				ultraTree1.SetSelected( this.ultraTree1.Nodes[ 0 ], true, true );
 
-				this.textBox1.Text = this.ultraTree1.ActiveNode.Text;
+				this.nodeTextBox.Text = this.ultraTree1.ActiveNode.Text;
 				this.EnableControls(true);
-				this.m_bFirstActivation = true;
+				this.m_firstActivationDone = true;
 			}
 			else
 			{
@@ -489,21 +489,21 @@ namespace Infragistics.Win.UltraWinTree
 		/// Asks for confirmation before clearing. Add Root stays enabled, so a new tree can still
 		/// be built afterwards.
 		/// </summary>
-		private void button5_Click(object sender, EventArgs e)
+		private void clearButton_Click(object sender, EventArgs e)
 		{
 			string message = Shared.SR.GetString("AllNodesDelete");
 			DialogResult dlgResult  = System.Windows.Forms.MessageBox.Show(message,"Infragistics UltraWinTree",MessageBoxButtons.YesNo);
 			if(dlgResult == DialogResult.Yes)
 			{
 				this.ultraTree1.Nodes.Clear();
-				this.textBox1.Text = "";
-				this.button1.Enabled = true;
-				this.button2.Enabled = false;
-				this.button3.Enabled = false;
-				this.button4.Enabled = false;
-				this.button5.Enabled = false;
-				this.button6.Enabled = false;
-				this.textBox1.Enabled = false;
+				this.nodeTextBox.Text = "";
+				this.addRootButton.Enabled = true;
+				this.addChildButton.Enabled = false;
+				this.deleteButton.Enabled = false;
+				this.editButton.Enabled = false;
+				this.clearButton.Enabled = false;
+				this.addSiblingButton.Enabled = false;
+				this.nodeTextBox.Enabled = false;
 
 			}
 		}
@@ -512,7 +512,7 @@ namespace Infragistics.Win.UltraWinTree
 		/// Adds the new node to the same collection as the active node: the control's root
 		/// collection for a root node, otherwise the parent's collection.
 		/// </summary>
-		private void button6_Click(object sender, EventArgs e)
+		private void addSiblingButton_Click(object sender, EventArgs e)
 		{
 			UltraTreeNode node = this.ultraTree1.ActiveNode;
 			if (node == null) return;
@@ -525,17 +525,17 @@ namespace Infragistics.Win.UltraWinTree
 			UltraTreeNode newNode = parentCollection.Add();
 			newNode.BringIntoView();		
 			ultraTree1.SetSelected(newNode, true, true );
-			this.textBox1.Focus();
-			this.textBox1.Text = newNode.Text;
-			this.textBox1.SelectAll();
+			this.nodeTextBox.Focus();
+			this.nodeTextBox.Text = newNode.Text;
+			this.nodeTextBox.SelectAll();
 		}
 
         private void ultraTree1_AfterActivate(object sender, NodeEventArgs e)
         {
 			if(this.ultraTree1.ActiveNode != null)
-				this.label1.Text = this.textBox1.Text = this.ultraTree1.ActiveNode.Text;
+				this.activeNodeLabel.Text = this.nodeTextBox.Text = this.ultraTree1.ActiveNode.Text;
 			else
-				this.label1.Text = string.Empty;
+				this.activeNodeLabel.Text = string.Empty;
         }
 	}
 }

@@ -34,7 +34,7 @@ namespace UltraWinTree.Tests
 
 		static T Find<T>( Form form, string name ) where T : Control => (T)form.Controls.Find( name, true )[0];
 		static void Press( Form form, string name ) => Find<Button>( form, name ).PerformClick();
-		static void Type( Form form, string text ) => Find<TextBox>( form, "textBox1" ).Text = text;
+		static void Type( Form form, string text ) => Find<TextBox>( form, "nodeTextBox" ).Text = text;
 
 		static TestTree Fruit()
 		{
@@ -61,15 +61,15 @@ namespace UltraWinTree.Tests
 			bool closedByEnter = true;
 			object result = EditNodes( tree, form =>
 			{
-				Press( form, "button1" );
+				Press( form, "addRootButton" );
 				Type( form, "Veg" );
-				Press( form, "button2" );
+				Press( form, "addChildButton" );
 				Type( form, "Leek" );
-				Press( form, "button6" );
+				Press( form, "addSiblingButton" );
 				Type( form, "Onion" );
-				Press( form, "button3" );
-				label = Find<Label>( form, "label1" ).Text;
-				afterDelete = Find<TextBox>( form, "textBox1" ).Text;
+				Press( form, "deleteButton" );
+				label = Find<Label>( form, "activeNodeLabel" ).Text;
+				afterDelete = Find<TextBox>( form, "nodeTextBox" ).Text;
 
 				// Enter in the tree's label edit box ends the edit, not the dialog.
 				UltraTree editorTree = Find<UltraTree>( form, "treeView1" );
@@ -80,7 +80,7 @@ namespace UltraWinTree.Tests
 				box.PreProcessControlMessage( ref enter );
 				closedByEnter = form.DialogResult != DialogResult.None;
 				editorTree.TerminateEditing( editorTree.EditNode, true );
-				edited = Find<TextBox>( form, "textBox1" ).Text;
+				edited = Find<TextBox>( form, "nodeTextBox" ).Text;
 				Press( form, "OK" );
 			} );
 
@@ -131,13 +131,13 @@ namespace UltraWinTree.Tests
 					}
 				};
 				Application.Idle += idle;
-				Press( form, "button4" );
+				Press( form, "editButton" );
 				Assert.Equal( "Fruit", copy.Text );
 				Assert.Equal( new object[] { 1 }, copy.LeftImages.ToArray() );
 				Assert.NotEqual( Color.Red, copy.Override.NodeAppearance.BackColor );
 
 				Type( form, "Changed" );
-				Press( form, "button1" );
+				Press( form, "addRootButton" );
 				Press( form, "Cancel" );
 			} );
 
