@@ -367,9 +367,7 @@ namespace Infragistics.Win.UltraWinTree
 			if( null != this.ParentNode && this.control != this.ParentNode.Control )
 				this.control = this.ParentNode.Control;
 
-			UltraTreeNode node = this.CoerceNode(value);
-			int i = AddNodeInternal( node ); 
-			return i;
+			return AddNodeInternal( this.CoerceNode(value) ); 
 		}
 
 
@@ -508,9 +506,7 @@ namespace Infragistics.Win.UltraWinTree
 		/// </summary>
 		public UltraTreeNode Add( string key )
 		{
-			UltraTreeNode node = this.Add( key, key );
-
-			return node;
+			return this.Add( key, key );
 		}
 
 		public UltraTreeNode Add( string key, string text )
@@ -683,14 +679,12 @@ namespace Infragistics.Win.UltraWinTree
 		{
 			value.SubObjectPropChanged -= this.SubObjectPropChangeHandler;           
 			
-			UltraTreeNode removedNode = value;
-
 			// Get the node the active node should be set to before we call InternalRemove so it can evaluate any siblings if necessary.
 			UltraTreeNode nodeToMakeActive = null;
-			UltraTree ultraTree = removedNode.Control;
-			if (ultraTree != null && removedNode == ultraTree.ActiveNode)
+			UltraTree ultraTree = value.Control;
+			if (ultraTree != null && value == ultraTree.ActiveNode)
 			{
-				nodeToMakeActive = ultraTree.GetPreviousOrNextNode(removedNode);
+				nodeToMakeActive = ultraTree.GetPreviousOrNextNode(value);
 
 				if (nodeToMakeActive != null)
 					ultraTree.ActiveNode = nodeToMakeActive;
@@ -766,9 +760,6 @@ namespace Infragistics.Win.UltraWinTree
 
 				if (this.Control != null)
 				{
-					// This value is read but not used afterward.
-					int origScrollOffset = this.control.VScrollOriginOffSet ;
-					
 					// after a sort we need to position the tree at the new top or active node
 					if( this.Control.Nodes.Count > 0 )
 					{
@@ -1273,7 +1264,7 @@ namespace Infragistics.Win.UltraWinTree
 		/// Replaces this collection's nodes with the source's nodes themselves, taken out of the
 		/// source and bound, with their descendants and keys, to this collection's tree.
 		/// </summary>
-		internal void steal_nodes( TreeNodesCollection source )
+		internal void StealNodes( TreeNodesCollection source )
 		{
 			UltraTreeNode[] stolen = new UltraTreeNode[ source.Count ];
 			source.CopyTo( stolen, 0 );
@@ -1382,9 +1373,7 @@ namespace Infragistics.Win.UltraWinTree
 			//
 			if ( indent > 0 )
 			{
-				Rectangle preNodeIndentArea = new Rectangle();
-
-				preNodeIndentArea  = nodeRect;
+				Rectangle preNodeIndentArea = nodeRect;
 				preNodeIndentArea.Width   = indent;
 
 				nodeRect.Width -= indent;
@@ -1489,10 +1478,10 @@ namespace Infragistics.Win.UltraWinTree
                 if (this.Control == null)
                     return false;
 
-				UltraTree nodesControl = this.Control as UltraTree;
+				UltraTree tree = this.Control as UltraTree;
 
 				return ( this.Node.IsActive  &&
-					nodesControl.IsInFullRowSelectMode );
+					tree.IsInFullRowSelectMode );
 			}
 		}
 
@@ -1548,7 +1537,7 @@ namespace Infragistics.Win.UltraWinTree
 			{
 				// Node Element
 				if ( contexts[i] is UltraTreeNode )
-					return ( this.Node == (UltraTreeNode)contexts[i] );
+					return ( this.Node == contexts[i] );
 			}
 
 			return true;

@@ -422,7 +422,7 @@ namespace Infragistics.Win.UltraWinTree
 		{
 			// Move the nodes directly from the editing tree to the original tree so
 			// the existing node state is kept and no copies have to be made.
-			m_ultraTreeView.Nodes.steal_nodes( this.ultraTree1.Nodes );
+			m_ultraTreeView.Nodes.StealNodes( this.ultraTree1.Nodes );
 
 			if(m_ultraTreeView.Nodes.Count > 0)
 				m_ultraTreeView.ActiveNode = m_ultraTreeView.Nodes[0];

@@ -1128,14 +1128,6 @@ namespace Infragistics.Win.UltraWinTree
 		}
 
 		/// <summary>
-		/// How far, in pixels, the rows are scrolled up.
-		/// </summary>
-		internal int VScrollOriginOffSet
-		{
-			get { return this.TopIndex * this.ItemHeight; }
-		}
-
-		/// <summary>
 		/// How far, in pixels, the rows are scrolled left.
 		/// </summary>
 		internal int HorizontalOffset

@@ -83,7 +83,7 @@ namespace UltraWinTree.Tests
 			tree.ClickAt( thumb );
 			tree.Wheel( -120 );
 			tree.LayOut();
-			Assert.Equal( ( 32 - 2 * page ) * tree.ItemHeight, tree.VScrollOriginOffSet );
+			Assert.Equal( 32 - 2 * page, tree.TopIndex );
 			tree.Wheel( 1200 );
 			tree.Wheel( -1200 );
 
