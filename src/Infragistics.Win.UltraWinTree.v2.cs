@@ -202,13 +202,13 @@ namespace Infragistics.Win.UltraWinTree
 			{
 				// Use an inset border when the border style is left at its default.
 				//
-				UIElementBorderStyle borderStyleTmp = this.ultraTree.BorderStyle;
+				UIElementBorderStyle borderStyle = this.ultraTree.BorderStyle;
 				// Default is resolved to Inset here. Code that reads this property never sees
 				// Default.
-				if ( UIElementBorderStyle.Default == borderStyleTmp )
-					borderStyleTmp = UIElementBorderStyle.Inset;
+				if ( UIElementBorderStyle.Default == borderStyle )
+					borderStyle = UIElementBorderStyle.Inset;
 
-				return borderStyleTmp;				
+				return borderStyle;				
 			}
 		}
 
@@ -236,43 +236,43 @@ namespace Infragistics.Win.UltraWinTree
 			// dropped.
 			this.childElementsCollection = null;
 
-			NodeClientAreaUIElement downArea = (NodeClientAreaUIElement) UIElement.ExtractExistingElement( elements, typeof( NodeClientAreaUIElement ), true );
+			NodeClientAreaUIElement clientArea = (NodeClientAreaUIElement) UIElement.ExtractExistingElement( elements, typeof( NodeClientAreaUIElement ), true );
 
-			if ( downArea == null )
-				downArea = new NodeClientAreaUIElement( this );
+			if ( clientArea == null )
+				clientArea = new NodeClientAreaUIElement( this );
 
 			// The client area's children are marked dirty so they are positioned again for the
 			// rectangle assigned below.
-			downArea.DirtyChildElements( false );
+			clientArea.DirtyChildElements( false );
 
 			
 			
 			//project the size of the scroll bar 
-			Rectangle downAreaRect = this.RectInsideBorders;
+			Rectangle clientAreaRect = this.RectInsideBorders;
 			
 			// Any exception while measuring the scroll bars is swallowed. In that case the client
 			// area keeps whatever shrinking was already applied.
 			try
 			{
-				if ( ( (IScrollbarHost)this.Control ).IsScrollbarVisible( Infragistics.Win.UltraWinTree.ScrollBarType.vertical ) )
-					downAreaRect.Width -= ( (UltraTree)this.Control ).ScrollbarControl.VScrollRect.Width;
+				if ( ( (IScrollbarHost)this.Control ).IsScrollbarVisible( ScrollBarType.vertical ) )
+					clientAreaRect.Width -= this.ultraTree.ScrollbarControl.VScrollRect.Width;
 
-				if ( ( (IScrollbarHost)this.Control ).IsScrollbarVisible( Infragistics.Win.UltraWinTree.ScrollBarType.horizontal ) )
-					downAreaRect.Height -= ( (UltraTree)this.Control ).ScrollbarControl.HScrollRect.Height;
+				if ( ( (IScrollbarHost)this.Control ).IsScrollbarVisible( ScrollBarType.horizontal ) )
+					clientAreaRect.Height -= this.ultraTree.ScrollbarControl.HScrollRect.Height;
 			}
 			catch
 			{
 			}
 
-			downArea.Rect = downAreaRect;
+			clientArea.Rect = clientAreaRect;
 
 			// The client area is added before the scroll bars and the corner element, which sets
 			// their order in the child collection.
-			this.ChildElements.Add( downArea );
+			this.ChildElements.Add( clientArea );
 
 			// The client area's children are verified only after its final rectangle is set, so
 			// the nodes are laid out against the reduced area.
-			downArea.VerifyChildElements();
+			clientArea.VerifyChildElements();
 
 			if ( ( (IScrollbarHost)this.Control ).IsScrollbarVisible( ScrollBarType.vertical ) )
 			{
@@ -283,9 +283,9 @@ namespace Infragistics.Win.UltraWinTree
 
 				// Initialize runs for reused and newly created elements alike, so the tree
 				// reference and primary context are always current.
-				vScroller.Initialize( (UltraTree)this.Control );
+				vScroller.Initialize( this.ultraTree );
 
-				Rectangle vScrollRect = ( (UltraTree)this.Control ).ScrollbarControl.VScrollRect;
+				Rectangle vScrollRect = this.ultraTree.ScrollbarControl.VScrollRect;
 				
 				vScroller.Rect = vScrollRect;
 
@@ -306,9 +306,9 @@ namespace Infragistics.Win.UltraWinTree
 				if ( hScroller == null )
 					hScroller = new HorizontalScrollbarUIElement( this, this.TreeControl.ScrollbarControl.HorizontalScroll );
 
-				hScroller.Initialize( (UltraTree)this.Control );
+				hScroller.Initialize( this.ultraTree );
 
-				hScroller.Rect = ( (UltraTree)this.Control ).ScrollbarControl.HScrollRect;
+				hScroller.Rect = this.ultraTree.ScrollbarControl.HScrollRect;
 
 				this.ChildElements.Add( hScroller );
 
@@ -324,14 +324,14 @@ namespace Infragistics.Win.UltraWinTree
 			{
 				Rectangle dRect = this.ultraTree.ScrollbarControl.IntersectionElementRect;
 
-				ScrollbarIntersectionUIElement interection = 
+				ScrollbarIntersectionUIElement intersection = 
 					(ScrollbarIntersectionUIElement)UIElement.ExtractExistingElement( elements, typeof( ScrollbarIntersectionUIElement ), true );
 
-				if ( null == interection )
-					interection = new ScrollbarIntersectionUIElement( this );
+				if ( null == intersection )
+					intersection = new ScrollbarIntersectionUIElement( this );
 
-				this.ChildElements.Add( interection );
-				interection.Rect = dRect; 
+				this.ChildElements.Add( intersection );
+				intersection.Rect = dRect; 
 			}
 		}
 
@@ -448,7 +448,7 @@ namespace Infragistics.Win.UltraWinTree
 				// Horizontal panning is offered only when a horizontal scroll bar element exists
 				// in the element tree. That happens only when the horizontal scroll bar is visible
 				// at layout time.
-				if ( null != ((UIElement)this.ControlElement).GetDescendant(typeof(HorizontalScrollbarUIElement))	)
+				if ( null != this.ControlElement.GetDescendant(typeof(HorizontalScrollbarUIElement))	)
 					return true;
 
 				return false;
@@ -566,7 +566,7 @@ namespace Infragistics.Win.UltraWinTree
 		/// Reports the visibility decided by the host. The layout code relies on this when it sizes
 		/// the client area and when it adds the scroll bar elements.
 		/// </summary>
-		bool IsScrollbarVisible( ScrollBarType step );
+		bool IsScrollbarVisible( ScrollBarType stype );
 		Rectangle RectInsideBorders { get; }
 		Control Control { get; }
 		int GetScrollMaximum( ScrollBarType stype );
