@@ -68,14 +68,14 @@ namespace Infragistics.Win.UltraWinTree
 			if (!drawParams.InvalidRect.IntersectsWith(this.rectValue))
 				return;
 			
-			Rectangle rect2 = this.rectValue;
+			Rectangle lineRect = this.rectValue;
 			// Centers a one-pixel-wide strip horizontally in the element. For Left 10 and Right 30
 			// the line goes at X 20.
-			rect2.X = (rect2.Left + rect2.Right) / 2;
-			rect2.Width = 1;
+			lineRect.X = (lineRect.Left + lineRect.Right) / 2;
+			lineRect.Width = 1;
 			// One extra pixel of height, likely so that the lines of vertically adjacent
 			// connectors meet without a gap.
-			rect2.Height += 1;
+			lineRect.Height += 1;
 			
 			Border3DSide borders = Border3DSide.Left;
 			UIElementBorderStyle borderStyle = this.TreeControl.NodeConnectorBorderStyle;
@@ -90,12 +90,12 @@ namespace Infragistics.Win.UltraWinTree
 				// The soft styles draw on two sides, so the strip widens to two pixels. RaisedSoft
 				// also shifts left by one to stay centered on the same midpoint.
 				case UIElementBorderStyle.InsetSoft :
-					rect2.Width++;
+					lineRect.Width++;
 					borders |= Border3DSide.Right;
 					break;
 				case UIElementBorderStyle.RaisedSoft :
-					rect2.X--;
-					rect2.Width++;
+					lineRect.X--;
+					lineRect.Width++;
 					borders |= Border3DSide.Right;
 					break;
 			}
@@ -103,7 +103,7 @@ namespace Infragistics.Win.UltraWinTree
 			// Only the left edge, or left and right for the soft styles, of the one- or two-pixel
 			// strip is drawn, so the connector shows up as a vertical line rather than a box.
 			drawParams.DrawBorders( borderStyle, borders, drawParams.AppearanceData.BorderColor,
-				rect2, drawParams.InvalidRect );
+				lineRect, drawParams.InvalidRect );
 		}
 
         /// <summary>

@@ -138,13 +138,13 @@ namespace Infragistics.Win.UltraWinTree
 		/// <returns>An instance of <b>Override</b>.</returns>
 		public Override Add( )
 		{
-			Override node = new Override(this.treeControl);
-			node.SubObjectPropChanged += this.SubObjectPropChangeHandler;
+			Override item = new Override(this.treeControl);
+			item.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 
-			this.InternalAdd( node );
+			this.InternalAdd( item );
 			this.NotifyPropChange( PropertyIds.NodeLevelOverrides, null );
 
-			return node;
+			return item;
 		}
 
 		/// <summary>
@@ -212,14 +212,12 @@ namespace Infragistics.Win.UltraWinTree
 		/// <summary>
         /// Adds a <b>Override</b> to the <see cref="NodeLevelOverridesCollection"/>
 		/// </summary>
-		/// <param name="node"><b>Override</b> to add.</param>
+		/// <param name="item"><b>Override</b> to add.</param>
 		/// <returns>The position into which the new element was inserted.</returns>
-        private int AddHelper(Override node )
+        private int AddHelper(Override item )
         {
-            node.SubObjectPropChanged += this.SubObjectPropChangeHandler;
-            int index =this.InternalAdd( node );
-
-            return index;
+            item.SubObjectPropChanged += this.SubObjectPropChangeHandler;
+            return this.InternalAdd( item );
         }
 
 
@@ -243,10 +241,10 @@ namespace Infragistics.Win.UltraWinTree
 			if ( index >= this.Count || index < 0 )
 				throw new ArgumentException( Shared.SR.GetString("LE_ArgumentException_3") );
 
-			Override node = this[index];
+			Override item = this[index];
 
 			this.InternalRemove( index );
-			node.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
+			item.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
 			this.NotifyPropChange( PropertyIds.NodeLevelOverrides, null );
 		}
 

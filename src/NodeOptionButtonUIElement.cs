@@ -76,8 +76,8 @@ namespace Infragistics.Win.UltraWinTree
 		/// <summary>
 		/// Draws the focus indicator 
 		/// </summary>
-		/// <param name="drawParames">Parameters used for drawing</param> 
-		protected override void DrawFocus(ref UIElementDrawParams drawParames)
+		/// <param name="drawParams">Parameters used for drawing</param> 
+		protected override void DrawFocus(ref UIElementDrawParams drawParams)
 		{
 			// Do nothing since the node's text already draws the focus rect.
 			// We don't want to draw it a pixel to the left which could overlap with

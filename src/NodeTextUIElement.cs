@@ -252,21 +252,21 @@ namespace Infragistics.Win.UltraWinTree
 				return this.RectInsideBorders.Width;
 
 			int result = 0;
-			Graphics writeGraph = tree.CreateGraphics();
+			Graphics graphics = tree.CreateGraphics();
 			string nodeText = node.Text;
 			Font font = appearance.CreateFont(tree.Font);
 
 			// When the appearance gives no font, the tree's font is used. A font created here is
 			// disposed; the tree's font is not.
 			if (font == null)
-				result = (int)writeGraph.MeasureString(nodeText, tree.Font).ToSize().Width;
+				result = graphics.MeasureString(nodeText, tree.Font).ToSize().Width;
 			else
 			{
-				result = (int)writeGraph.MeasureString(nodeText, font).ToSize().Width;
+				result = graphics.MeasureString(nodeText, font).ToSize().Width;
 				font.Dispose();
 			}
 
-			writeGraph.Dispose();
+			graphics.Dispose();
 			
 			return result;
 		}
