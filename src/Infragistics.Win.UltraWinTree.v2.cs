@@ -322,7 +322,7 @@ namespace Infragistics.Win.UltraWinTree
 			// when the scroll bar control asks for it.
 			if ( this.ultraTree.ScrollbarControl.ShowIntersectionElement )
 			{
-				Rectangle dRect = this.ultraTree.ScrollbarControl.IntersectionElementRect;
+				Rectangle intersectionRect = this.ultraTree.ScrollbarControl.IntersectionElementRect;
 
 				ScrollbarIntersectionUIElement intersection = 
 					(ScrollbarIntersectionUIElement)UIElement.ExtractExistingElement( elements, typeof( ScrollbarIntersectionUIElement ), true );
@@ -331,7 +331,7 @@ namespace Infragistics.Win.UltraWinTree
 					intersection = new ScrollbarIntersectionUIElement( this );
 
 				this.ChildElements.Add( intersection );
-				intersection.Rect = dRect; 
+				intersection.Rect = intersectionRect; 
 			}
 		}
 

@@ -15,7 +15,7 @@ namespace Infragistics.Win.UltraWinTree
 		private System.Windows.Forms.Button OK;
 		private System.Windows.Forms.Button Cancel;		
 		Size initialSize;
-		Size formSizeChange;
+		Size lastSize;
 
 		/// <summary>
 		/// Required designer variable.
@@ -140,9 +140,9 @@ namespace Infragistics.Win.UltraWinTree
 			// so the form is not resized onto a control breaking 
 			// our layout.
 			initialSize		= this.Size;
-			// formSizeChange holds the last form size that was applied. Resize moves the controls
+			// lastSize holds the last form size that was applied. Resize moves the controls
 			// by the difference from it.
-			formSizeChange  = this.Size;
+			lastSize  = this.Size;
 			MinimumSize		= this.Size;
 			this.ControlBox = false;
 		}
@@ -154,24 +154,22 @@ namespace Infragistics.Win.UltraWinTree
 			if ( this.initialSize.Height < 1 && this.initialSize.Width < 1 )
 				return;
 
-			Size initSz = this.initialSize;
-
 			// Keeps the form at least its initial size, so that the controls are never pushed onto
 			// each other.
-			this.Height = Math.Max( initSz.Height, this.Size.Height );
-			this.Width  = Math.Max( initSz.Width,  this.Size.Width  );
+			this.Height = Math.Max( this.initialSize.Height, this.Size.Height );
+			this.Width  = Math.Max( this.initialSize.Width,  this.Size.Width  );
 
 			// Each resize moves the buttons and grows the grid by the delta only. Growing from 240
 			// to 300 wide adds 60 to the grid width and to each button's X.
-			Size sizeChange = new Size( this.Size.Width - formSizeChange.Width, this.Size.Height - formSizeChange.Height );
+			Size sizeChange = new Size( this.Size.Width - lastSize.Width, this.Size.Height - lastSize.Height );
 			
 			this.propertyGrid1.Width += sizeChange.Width;
 			this.propertyGrid1.Height += sizeChange.Height;
 			this.OK.Location += sizeChange;
 			this.Cancel.Location += sizeChange;
 
-			formSizeChange.Height		= this.Height;
-			formSizeChange.Width		= this.Width;
+			lastSize.Height		= this.Height;
+			lastSize.Width		= this.Width;
 			
 		}
 
